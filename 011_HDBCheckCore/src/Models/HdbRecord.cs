@@ -7,6 +7,7 @@ namespace HDB_Check.Core.Models;
 public readonly record struct HdbRecord(double Value, uint Id, uint Time, byte Status)
 {
     public const int BinarySize = 17;
+    public const int RecordSize = BinarySize;
 
     public byte[] ToBytes()
     {
