@@ -302,7 +302,7 @@ namespace EMMC_Controls
             }
 
             /*Name*/
-            HasError = new TextValidationRule().Check(this.tbAlarmPathName.Text, string.Empty) != System.Windows.Controls.ValidationResult.ValidResult;
+            HasError = TextValidationRule.Check(this.tbAlarmPathName.Text, string.Empty) != System.Windows.Controls.ValidationResult.ValidResult;
             this.tbAlarmPathName.ShowControlInErrorStyle(HasError, System.Windows.Media.Colors.Pink, ConfigAlarms_Res.ErrTxtAlarmPathNameInvalid, System.Windows.Media.Colors.White, null);
             if (HasError)
             {
@@ -322,7 +322,7 @@ namespace EMMC_Controls
             //SMS
             if (this.AktAlarmPath.MsgType == AlarmPathMsgType.SMS)
             {
-                HasError = new SMSValidationRule().Check(this.tbMsgAddr.Text, string.Empty) != System.Windows.Controls.ValidationResult.ValidResult;
+                HasError = SMSValidationRule.Check(this.tbMsgAddr.Text, string.Empty) != System.Windows.Controls.ValidationResult.ValidResult;
                 this.tbMsgAddr.ShowControlInErrorStyle(HasError, System.Windows.Media.Colors.Pink, ConfigAlarms_Res.ErrTxtSMSNoInvalid, System.Windows.Media.Colors.White, null);
                 if (HasError)
                 {
@@ -331,7 +331,7 @@ namespace EMMC_Controls
             }
             else if (this.AktAlarmPath.MsgType == AlarmPathMsgType.EMAIL)
             {
-                HasError = new EmailAddrValidationRule().Check(this.tbMsgAddr.Text, string.Empty) != System.Windows.Controls.ValidationResult.ValidResult;
+                HasError = EmailAddrValidationRule.Check(this.tbMsgAddr.Text, string.Empty) != System.Windows.Controls.ValidationResult.ValidResult;
                 this.tbMsgAddr.ShowControlInErrorStyle(HasError, System.Windows.Media.Colors.Pink, ConfigAlarms_Res.ErrTxtEmailAddrInvalid, System.Windows.Media.Colors.White, null);
                 if (HasError)
                 {

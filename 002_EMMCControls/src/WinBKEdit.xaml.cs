@@ -9,17 +9,14 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
-using GeraeteInfoControl;
 using TELTATEC_WPF_Tools;
 using TalriTra;
 using System.Xml.Serialization;
 using System.Windows.Controls.Primitives;
 using System.Net.NetworkInformation;
 using GARNENO_Settings;
-using FRAKOCOM_Tools.RS485;
 using GARNENO_Interfaces;
 using GM_Tools;
-using FRAKOCOM_Tools;
 using FRAKOCOM;
 
 

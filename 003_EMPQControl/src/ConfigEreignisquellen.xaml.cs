@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media;
-using MBTCP_TOOLS;
 using TELTATEC_WPF_Tools;
 using GARNENO_Settings;
 using System.Reflection;

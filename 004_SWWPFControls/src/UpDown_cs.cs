@@ -615,8 +615,8 @@ namespace SW_WPF_Controls
         {
             OldText = ((TextBox)sender).Text;
             // Refreshed on focus so a background changed by the user is what TB_TextChanged
-            // restores after an error.
-            this.BackgroundDefaultBrush = TB.Background;
+            // restores after an error; while the box shows the error brush it is not taken.
+            if (valueInRange) this.BackgroundDefaultBrush = TB.Background;
             HasGotFocus = true;
             // The first key release after focus re-selects all, because a Tab or Return release
             // arrives after focus moved and would otherwise leave a bare caret.

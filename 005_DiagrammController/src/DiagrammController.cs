@@ -377,6 +377,9 @@ namespace DiagrammController
           diagram.XAxis.SetXRangeTime(Von, Bis);
           break;
         case XAxisType.Auto:
+        case XAxisType.Hour:
+        case XAxisType.Day:
+        case XAxisType.Month:
           diagram.XAxis.SetXRangeTime(Von, Bis);
           break;
         // A sample axis takes no time range, so Von and Bis are ignored.

@@ -723,24 +723,22 @@ namespace TalriTra
         {
           return Geräteklasse.MBUS;
         }
-        // This range also covers 2750..2999 and the 3000..3075 numbers, so those returns below are
-        // never reached for these type numbers and give MODBUS instead.
-        if ((TypNr >= 2500) && (TypNr < 3500))
-        {
-          return Geräteklasse.MODBUS;
-        }
         if ((TypNr >= 2750) && (TypNr < 3000))
         {
           return Geräteklasse.MODBUSTCP;
-        }
-        if ((TypNr >= 4000) && (TypNr < 4250))
-        {
-          return Geräteklasse.EIB;
         }
         if (TypNr == 3000) return Geräteklasse.EMPQ2100;
         if (TypNr == 3025) return Geräteklasse.EMPQ2200;
         if (TypNr == 3050) return Geräteklasse.EMPQ2500;
         if (TypNr == 3075) return Geräteklasse.EMPQ3000;
+        if ((TypNr >= 2500) && (TypNr < 3500))
+        {
+          return Geräteklasse.MODBUS;
+        }
+        if ((TypNr >= 4000) && (TypNr < 4250))
+        {
+          return Geräteklasse.EIB;
+        }
         return Geräteklasse.UNDEFINED;
       }
     }

@@ -1,5 +1,4 @@
 using TELTATEC_WPF_Tools;
-using FRAKOSYS;
 using MesswertAnzeige;
 using SWCOM;
 using SWTOOLS;

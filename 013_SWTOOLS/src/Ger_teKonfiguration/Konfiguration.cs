@@ -76,9 +76,10 @@ namespace GeräteKonfiguration
         }
         public static Exception SaveToFile(string Filename, object ConfigObj)
         {
-            XmlTextWriter xtw = new XmlTextWriter(Filename, Encoding.UTF8);
+            XmlTextWriter xtw = null;
             try
             {
+                xtw = new XmlTextWriter(Filename, Encoding.UTF8);
                 XmlSerializer xs = new XmlSerializer(ConfigObj.GetType());
                 xs.Serialize(xtw, ConfigObj);
                 return null;
@@ -89,7 +90,7 @@ namespace GeräteKonfiguration
             }
             finally
             {
-                xtw.Close();
+                if (xtw != null) xtw.Close();
             }
         }
     }

@@ -4,9 +4,6 @@ using System.Threading;
 
 namespace SWTOOLS
 {
-	public enum Loglevel { Errors = 0, Level_1 = 1, Level_2 = 2, Level_3 = 4, Level_4 = 8, Level_5 = 16, Level_6 = 32, Level_7 = 64, Debug = 128 };
-	
-	public enum TimeMode { None, Time_ms, Time_s, Time_Date_s, Time_Date_ms };
 
 	public static class LogText
 	{
