@@ -10,7 +10,9 @@ internal static class ApplicationConfiguration
         // classic theme.
         System.Windows.Forms.Application.EnableVisualStyles();
         System.Windows.Forms.Application.SetCompatibleTextRenderingDefault(false);
+#if NET
         System.Windows.Forms.Application.SetHighDpiMode(
             System.Windows.Forms.HighDpiMode.SystemAware);
+#endif
     }
 }

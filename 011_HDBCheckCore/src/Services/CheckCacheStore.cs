@@ -1,5 +1,6 @@
 using System.IO.Compression;
 using System.Text.Json;
+using System.Text.Json.Serialization;
 using HDB_Check.Core.Models;
 
 namespace HDB_Check.Core.Services;
@@ -22,7 +23,8 @@ internal static class CheckCacheStore
 {
     private static readonly JsonSerializerOptions JsonOptions = new()
     {
-        WriteIndented = false
+        WriteIndented = false,
+        NumberHandling = JsonNumberHandling.AllowNamedFloatingPointLiterals
     };
 
     public static string CreateCacheRoot(string hdbRootPath)

@@ -26,6 +26,19 @@ public sealed class HdbAnalyzer : IHdbAnalyzer
                 throw new DirectoryNotFoundException($"HDB path not found: {request.HdbRootPath}");
             }
 
+            // Files that end before the cutoff day are deleted before the check starts.
+            if (request.DeleteOldFilesBeforeCheckEnabled)
+            {
+                foreach (var oldFile in EnumerateDevicePaths(request.HdbRootPath).SelectMany(static path => Directory.GetFiles(path, "T*.GZ")).ToList())
+                {
+                    if (HdbFileNameInfo.TryParse(oldFile, out var oldInfo) && oldInfo!.EndTimeLocal.Date < request.DeleteOldFilesBeforeCheckDate.Date)
+                    {
+                        File.Delete(oldFile);
+                        log.Info($"Alte Datei gelöscht: {oldFile}");
+                    }
+                }
+            }
+
             var cacheRootPath = CheckCacheStore.CreateCacheRoot(request.HdbRootPath);
             var deviceDirs = EnumerateDevicePaths(request.HdbRootPath).ToList();
             var filesPerDevice = deviceDirs.ToDictionary(
