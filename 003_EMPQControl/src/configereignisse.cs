@@ -288,7 +288,7 @@ namespace EMPQ_Control
             if (!NoSameNameCheck) // ist der Fall wenn der Aktionsname geändert wird
             {
                 Fehler = (FindActionwithThisName(tbActionName.Text) != null);
-                FWTools.ShowControlInErrorStyle(tbActionName, Fehler, System.Windows.Media.Colors.White, ConfigEreignisse_Res.AktionNameBereitsVerwendet, System.Windows.Media.Colors.White);
+                FWTools.ShowControlInErrorStyle(tbActionName, Fehler, System.Windows.Media.Colors.Pink, ConfigEreignisse_Res.AktionNameBereitsVerwendet, System.Windows.Media.Colors.White);
                 if (Fehler) FecwE.Add(tbActionName);
             }
             else // ist der Fall wenn der Aktionsname nicht geändert wird
@@ -1400,7 +1400,7 @@ namespace EMPQ_Control
         /// </summary>
         private void DataGridCell_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            Microsoft.Windows.Controls.DataGridCell cell = sender as Microsoft.Windows.Controls.DataGridCell;
+            System.Windows.Controls.DataGridCell cell = sender as System.Windows.Controls.DataGridCell;
             if (cell != null && !cell.IsEditing && !cell.IsReadOnly)
             {
                 if (!cell.IsFocused)

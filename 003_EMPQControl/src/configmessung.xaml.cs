@@ -79,8 +79,6 @@ namespace EMPQ_Control
                 MessageBox.Show(swtools.GetCompleteExceptionMessage(ex), ConfigEreignisse_Res.MsgHeaderERROR, MessageBoxButton.OK, MessageBoxImage.Error);
                 InitErrors = true;
             }
-            AktDataRecording = new DATARECORDING_Notifyable(MPSources, Config, new DATARECORDING());
-            AktMWS = new MWS_Notifyable(this.DataRecordings_NA, new MWS());
         }
 
         /// <summary>
@@ -144,6 +142,7 @@ namespace EMPQ_Control
                     );
                 Config.MWSSettings.Add(mws);
             }
+            Config.MarkChanged();
         }
 
         #region Bindings
@@ -283,6 +282,8 @@ namespace EMPQ_Control
             // The copies must exist before SetBinding, because the list views are built over
             // DataRecordings_NA and MWSSettings_NA.
             GetCopiesOfParams();
+            AktDataRecording = new DATARECORDING_Notifyable(MPSources, Config, new DATARECORDING());
+            AktMWS = new MWS_Notifyable(this.DataRecordings_NA, new MWS());
 
             // MaxMeterings is static, so this limit applies to every DATARECORDING_Notifyable, not
             // just this control. Devices from version 157 on allow 250 recordings; older ones
@@ -814,9 +815,12 @@ namespace EMPQ_Control
             FWTools.ShowControlInErrorStyle(tbMSW_Name, err, Colors.Pink, ConfigMessung_Res.ErrDiagrammNameFehlt, Colors.White);
             if (err) ErrorList.Add(tbMSW_Name);
 
-            err = FindDiagrammWithThisName(tbMSW_Name.Text, DiagrammIDExcluded) != null;
-            FWTools.ShowControlInErrorStyle(tbMSW_Name, err, Colors.Pink, ConfigMessung_Res.ErrDiagrammExists, Colors.White);
-            if (err) ErrorList.Add(tbMSW_Name);
+            if (!err)
+            {
+                err = FindDiagrammWithThisName(tbMSW_Name.Text, DiagrammIDExcluded) != null;
+                FWTools.ShowControlInErrorStyle(tbMSW_Name, err, Colors.Pink, ConfigMessung_Res.ErrDiagrammExists, Colors.White);
+                if (err) ErrorList.Add(tbMSW_Name);
+            }
 
             err = this.lbMesspunkteInDiagramm.Items.Count == 0;
             FWTools.ShowControlInErrorStyle( lbMesspunkteInDiagramm, err, Colors.Pink, ConfigMessung_Res.ErrKeineMesspunkteImDiagramm,Colors.White);
