@@ -23,9 +23,9 @@ using Microsoft.Windows.Controls;
 using GARNENO_Settings;
 using System.Windows.Controls.Primitives;
 using DataGrid = Microsoft.Windows.Controls.DataGrid;
-using DataGridCell = Microsoft.Windows.Controls.DataGridCell;
+using DataGridCell = System.Windows.Controls.DataGridCell;
 using DataGridRow = Microsoft.Windows.Controls.DataGridRow;
-using DataGridColumn = Microsoft.Windows.Controls.DataGridColumn;
+using DataGridColumn = System.Windows.Controls.DataGridColumn;
 using DataGridSelectionUnit = Microsoft.Windows.Controls.DataGridSelectionUnit;
 using DataGridBeginningEditEventArgs = Microsoft.Windows.Controls.DataGridBeginningEditEventArgs;
 
@@ -679,7 +679,7 @@ namespace EMMC_Controls
         /// </summary>
         private void SelectedAlarmpathChanged()
         {
-            (lbAlarmPaths.SelectedItem as ALARMPATH_Notifyable).CopyObject(ref this.AktAlarmPath);
+            (lbAlarmPaths.SelectedItem as ALARMPATH_Notifyable)?.CopyObject(ref this.AktAlarmPath);
         }
 
 

@@ -480,7 +480,8 @@ namespace EMMC_Controls
         private void tbServiceNo_TextChanged(object sender, TextChangedEventArgs e)
         {
             // Update SelectedValueProperty:
-            cbService.GetBindingExpression(ComboBox.SelectedValueProperty).UpdateTarget();
+            cbService.GetBindingExpression(ComboBox.SelectedValueProperty)?.UpdateTarget();
+            this.ParameterGeändert = true;
         }
 
     

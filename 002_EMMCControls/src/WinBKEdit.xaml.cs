@@ -135,6 +135,7 @@ namespace EMMC_Controls
         public bool ShowModal(string Title, ref BUSCOUPLER BC, List<BUSCOUPLER> BCs, 
             RS485_BASE RS485_Settings)
         {
+            this.Title = Title;
             this.BCs = BCs;
             this.RS485_Settings = RS485_Settings;
 
