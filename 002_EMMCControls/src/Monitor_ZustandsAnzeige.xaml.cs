@@ -127,6 +127,7 @@ namespace EMMC_Controls
 			{
 				Properties.Settings.Default.CheckBoxState_ShowOnlyActiveAlarms = cbShowOnlyActiveAlarmsOrRegulatedChannels.IsChecked.Value;
 			}
+			Properties.Settings.Default.Save();
         }
 		
 		void cbOK_Zurück_CanExecute(object sender, System.Windows.Input.CanExecuteRoutedEventArgs e)

@@ -185,10 +185,6 @@ namespace EMMC_Controls.MonitorAktuelleMesswerte
                     }
                 }
                 status = this.RW.WriteAktuelleSollleistungen(m_AktuelleSollWerte);
-
-                MessageBox.Show(Win_Sollwertwertnachfuehrung_Res.MsgSollwerteZurückgesetztOK, 
-                                Win_Sollwertwertnachfuehrung_Res.MsgHeader_Info, 
-                                MessageBoxButton.OK, MessageBoxImage.Information);
             }
             // Covers a failed read as well as a failed write. Only exactly Erfolgreich counts as
             // success here, unlike the >= checks elsewhere.
@@ -200,6 +196,10 @@ namespace EMMC_Controls.MonitorAktuelleMesswerte
             }
             else
             {
+                MessageBox.Show(Win_Sollwertwertnachfuehrung_Res.MsgSollwerteZurückgesetztOK, 
+                                Win_Sollwertwertnachfuehrung_Res.MsgHeader_Info, 
+                                MessageBoxButton.OK, MessageBoxImage.Information);
+
                 // soll-wert nachfuehrung lesen
                 // verzögerung
                 System.Threading.Thread.Sleep(100);

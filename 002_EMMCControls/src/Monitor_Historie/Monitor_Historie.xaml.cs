@@ -538,7 +538,7 @@ namespace EMMC_Controls.Monitor_Historie
 		private SortedDictionary<MWSKey, MWSEntry> GetCurve_Power_Day(DateTime TminUTC, DateTime TmaxUTC)
 		{
 			object Tmp;
-			this.MWS_Status = this.SWC.FTP_GetData(MWS_Handle, typeof(SortedList<MWSKey, MWSEntry>), out Tmp);
+			this.MWS_Status = this.SWC.FTP_GetData(MWS_Handle, typeof(SortedDictionary<MWSKey, MWSEntry>), out Tmp);
 			if (this.MWS_Status != AuftragsStatus.OK)
 				return null;
 			SortedDictionary<MWSKey, MWSEntry> MEs = (SortedDictionary<MWSKey, MWSEntry>)Tmp;
@@ -593,7 +593,7 @@ namespace EMMC_Controls.Monitor_Historie
 		private SortedDictionary<MWSKey, MWSEntry> GetCurve_Power_Month(DateTime TminUTC, DateTime TmaxUTC)
 		{
 			object Tmp;
-			this.MWS_Status = this.SWC.FTP_GetData(MWS_Handle, typeof(SortedList<MWSKey, MWSEntry>), out Tmp);
+			this.MWS_Status = this.SWC.FTP_GetData(MWS_Handle, typeof(SortedDictionary<MWSKey, MWSEntry>), out Tmp);
 			if (this.MWS_Status != AuftragsStatus.OK)
 				return null;
 			SortedDictionary<MWSKey, MWSEntry> MEs = (SortedDictionary<MWSKey, MWSEntry>)Tmp;

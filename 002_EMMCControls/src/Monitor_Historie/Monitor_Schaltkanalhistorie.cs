@@ -212,7 +212,7 @@ namespace EMMC_Controls.Monitor_Historie
                // stale ones.
                foreach (Curve C in Diag.Curves)
                   C.Points.Clear();
-               MWS_Status = SWC.FTP_GetData(MWS_Handle, typeof(SortedList<MWSKey, MWSEntry>), out Data);
+               MWS_Status = SWC.FTP_GetData(MWS_Handle, typeof(SortedDictionary<MWSKey, MWSEntry>), out Data);
                SortedDictionary<MWSKey, MWSEntry> MEs = (SortedDictionary<MWSKey, MWSEntry>)Data;
                // A negative status with returned data still plots that data. Only null data ends
                // here.
