@@ -292,13 +292,11 @@ namespace EMMC_Controls {
             // but the public setter can replace it.
             Monitor_ZustandsAnzeige Anzeige = new Monitor_ZustandsAnzeige(Config, (Gerät_PNET)GR, SWC, ViewingSource.Switchingchannels);
             Anzeige.IsReadOnly = isReadOnly;
-            // SizeToContent.Height sets the height from the content. The ActualHeight check
-            // afterwards caps the window at 800.
+            // SizeToContent.Height sets the height from the content; MaxHeight caps the window at 800.
             WinZustände = new WinAnzeige(this, Monitor_AktuelleMesswerte_Res.TitleZustandsAnzeige, 800, 600);
             WinZustände.Width = 500;
             WinZustände.SizeToContent = SizeToContent.Height;
-            if (WinZustände.ActualHeight > 800)
-                WinZustände.Height = 800;
+            WinZustände.MaxHeight = 800;
             Anzeige.ShowControl(WinZustände.GR_Main, Config);
             WinZustände.WindowStartupLocation = WindowStartupLocation.CenterOwner; 
             WinZustände.Owner = TELTATEC_WPF_Tools.FWTools.FindWindow(this);
