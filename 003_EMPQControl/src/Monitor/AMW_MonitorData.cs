@@ -964,7 +964,7 @@ namespace EMPQ_Control.Monitor
                     ex = SWC.DoAuftrag(SA_Asymetrie, out f_dummy, out b_dummy);
                     if ((ex == null) && b_dummy)
                     {
-                        Status_SA_UI_PEN = true;
+                        Status_SA_Asymetrie = true;
 
                         // The current asymmetry is 4 bytes after the voltage asymmetry in each
                         // block: at 24 for the mean and at 44 for the maximum.
@@ -973,7 +973,7 @@ namespace EMPQ_Control.Monitor
                     }
                     else
                     {
-                        Status_SA_UI_PEN = false;
+                        Status_SA_Asymetrie = false;
                     }
 
 

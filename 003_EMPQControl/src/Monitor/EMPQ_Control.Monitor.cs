@@ -165,7 +165,7 @@ namespace EMPQ_Control.Monitor
             if (s == null) return new KeyNotFoundException("Key >Timestamp_Start_Sek< not found in section [HEADER_GENERAL]!");
             if (!uint.TryParse(s, out Tmp)) return new InvalidCastException(String.Format(">{0}< is not valid for Timestamp_Start_Sek", s));
             // The start time has to be set before the data lines are read, because
-            // GetCurvePointsFromLine offsets every sample from CurveTimeStart.
+            // GetCurvePointsFromLine offsets every form sample from CurveTimeStart.
             this.CurveTimeStart = swtools.Time1980ToTime(Tmp).ToLocalTime();
             s = swtools.INI_GetString(Lines, "HEADER_CURVE_FORM", "Timestamp_Start_us");
             if (s == null) return new KeyNotFoundException("Key >Timestamp_Start_us< not found in section [HEADER_GENERAL]!");
@@ -213,7 +213,7 @@ namespace EMPQ_Control.Monitor
             {
                 // The first bad line aborts the loop, so points from the lines before it stay in
                 // the lists.
-                if (!this.GetCurvePointsFromLine(sr, this.CurveIntervall, out CP)) return new InvalidCastException(String.Format("At least one value in Line >{0}< couldn't be converted to double!", sr));
+                if (!this.GetCurvePointsFromLine(sr, this.CurveTimeStart, this.CurveIntervall, out CP)) return new InvalidCastException(String.Format("At least one value in Line >{0}< couldn't be converted to double!", sr));
                 this.U1.Add(CP.GetPoint(CP.U1));
                 this.U2.Add(CP.GetPoint(CP.U2));
                 this.U3.Add(CP.GetPoint(CP.U3));
@@ -228,9 +228,8 @@ namespace EMPQ_Control.Monitor
             this.Ueff1.Clear(); Ueff2.Clear(); Ueff3.Clear(); Ueff4.Clear(); Ieff1.Clear(); Ieff2.Clear(); Ieff3.Clear(); Ieffn.Clear();
             foreach (string sr in ls)
             {
-                // The RMS section uses its own interval, but GetCurvePointsFromLine still offsets
-                // from CurveTimeStart rather than CurveEffTimeStart.
-                if (!this.GetCurvePointsFromLine(sr, this.CurveEffIntervall, out CP)) return new InvalidCastException(String.Format("At least one value in Line >{0}< couldn't be converted to double!", sr));
+                // The RMS section uses its own interval and start time.
+                if (!this.GetCurvePointsFromLine(sr, this.CurveEffTimeStart, this.CurveEffIntervall, out CP)) return new InvalidCastException(String.Format("At least one value in Line >{0}< couldn't be converted to double!", sr));
                 this.Ueff1.Add(CP.GetPoint(CP.U1));
                 this.Ueff2.Add(CP.GetPoint(CP.U2));
                 this.Ueff3.Add(CP.GetPoint(CP.U3));
@@ -248,7 +247,7 @@ namespace EMPQ_Control.Monitor
         /// Parses one "MW&lt;N&gt;=v1;v2;...;v8" line into one timestamped point per channel. It
         /// returns false on a bad index or on any value that cannot be parsed.
         /// </summary>
-        private bool GetCurvePointsFromLine(string Line, TimeSpan Intervall, out CurvePointsAtTimestamp CP)
+        private bool GetCurvePointsFromLine(string Line, DateTime TimeStart, TimeSpan Intervall, out CurvePointsAtTimestamp CP)
         {
             CP = new CurvePointsAtTimestamp();
             int N;
@@ -256,10 +255,10 @@ namespace EMPQ_Control.Monitor
             string s = swtools.GetEintrag(Line, 0, "MW", "=", false);
             if (!int.TryParse(s, out N))
                 return false;
-            // The sample time is the curve start plus N intervals, where N comes from the "MW<N>"
+            // The sample time is the section's start plus N intervals, where N comes from the "MW<N>"
             // key. For example, with Intervall_us = 200 the interval is 2000 ticks, so MW5 lands
-            // 10000 ticks (1 ms) after CurveTimeStart. N * Ticks is computed as a long.
-            CP.Timestamp = this.CurveTimeStart.AddTicks(N * Intervall.Ticks);
+            // 10000 ticks (1 ms) after TimeStart. N * Ticks is computed as a long.
+            CP.Timestamp = TimeStart.AddTicks(N * Intervall.Ticks);
             // After this call, s holds only the text right of '=', and the eight GetValue calls
             // consume it from left to right.
             s = swtools.GetEintrag(Line, 0, "=", String.Empty, false);
