@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using EMMC_Controls;
 using EMMC_Controls.MonitorAktuelleMesswerte;
 using MesswertAnzeige;
@@ -16,7 +15,7 @@ namespace Tests.EMMC
     /// System.Windows.Visibility values: the EMPQ monitor tests lend the process that enum. The tests
     /// share the EMPQ tests' device loader and their collection, as all point SWCOM_GERAETE at a file.
     /// </summary>
-    [Collection("EMPQ SWCOM")]
+    [Collection("SWCOM")]
     public class EmmcMonitorTests
     {
         static readonly Gerät_PNET GR = new Gerät_PNET { ID = 1, Name = "EMMC 1", BK = new Buskoppler { ID = 1 } };
@@ -31,12 +30,12 @@ namespace Tests.EMMC
 
         static EmmcMonitorTests()
         {
-            RuntimeHelpers.RunClassConstructor(typeof(Tests.EMPQ.EmpqAktuelleMesswerteTests).TypeHandle);
+            Common.SimulatedSwcom.LendVisibility();
         }
 
         static SWCOM_Base Laden(string Inhalt)
         {
-            return Tests.EMPQ.EmpqGerät.Laden(Inhalt);
+            return Common.SimulatedSwcom.Laden(Inhalt);
         }
 
         static byte[] Lesen(SWCOM_Base SWC, ushort DP)

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Reflection.Emit;
 using System.Text;
 using EMPQ_Control;
 using EMPQ_Control.Monitor;
@@ -14,22 +13,11 @@ using Xunit;
 
 namespace Tests.EMPQ
 {
-    /// <summary>Tests that point SWCOM_GERAETE at a device file of their own run one at a time.</summary>
-    [CollectionDefinition("EMPQ SWCOM", DisableParallelization = true)]
-    public class EmpqSwcomCollection { }
-
     static class EmpqGerät
     {
         public static readonly Gerät_PNET GR = new Gerät_PNET { ID = 2, Name = "EMPQ 2", BK = new Buskoppler { ID = 1 } };
 
-        /// <summary>A simulated device set from the given lines (format: stubs/SWCOM/SWCOM_Base.cs).</summary>
-        public static SWCOM_Base Laden(string Inhalt)
-        {
-            string datei = Path.Combine(Path.GetTempPath(), "swcom_" + Guid.NewGuid().ToString("N") + ".txt");
-            File.WriteAllText(datei, Inhalt);
-            Environment.SetEnvironmentVariable(SWCOM_Base.Einstellung, datei);
-            return new SWCOM_Base();
-        }
+        public static SWCOM_Base Laden(string Inhalt) => Common.SimulatedSwcom.Laden(Inhalt);
 
         public static byte[] Lesen(SWCOM_Base SWC, ushort DP)
         {
@@ -142,7 +130,7 @@ namespace Tests.EMPQ
     }
 
     /// <summary>EMPQ_ReadWrite (and through it the counter reset) against the simulated device.</summary>
-    [Collection("EMPQ SWCOM")]
+    [Collection("SWCOM")]
     public class EmpqReadWriteTests
     {
         const string Gerät = "1 2 90 0 s16 EMPQ 2\n1 2 60003 0 s32 Einspeisung\n1 2 450 0 u32 0\n" +
@@ -214,7 +202,7 @@ namespace Tests.EMPQ
     }
 
     /// <summary>The rows of Alarm_Monitor, refreshed from the shared read of data point 50110 as its timer does.</summary>
-    [Collection("EMPQ SWCOM")]
+    [Collection("SWCOM")]
     public class EmpqAlarmTests
     {
         [Fact]
@@ -235,27 +223,13 @@ namespace Tests.EMPQ
         }
     }
 
-    /// <summary>
-    /// AMW_MonitorData.Update against the simulated device. Update sets System.Windows.Visibility
-    /// values, which live in PresentationCore, and Mono has none: the tests lend the process that one
-    /// enum (as WPF declares it) when PresentationCore cannot be found, so Update compiles and runs.
-    /// </summary>
-    [Collection("EMPQ SWCOM")]
+    /// <summary>AMW_MonitorData.Update against the simulated device (Visibility lent: tests/Common/SimulatedSwcom.cs).</summary>
+    [Collection("SWCOM")]
     public class EmpqAktuelleMesswerteTests
     {
         static EmpqAktuelleMesswerteTests()
         {
-            AppDomain.CurrentDomain.AssemblyResolve += (s, e) =>
-            {
-                if (new AssemblyName(e.Name).Name != "PresentationCore") return null;
-                AssemblyBuilder ab = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("PresentationCore"), AssemblyBuilderAccess.Run);
-                EnumBuilder eb = ab.DefineDynamicModule("PresentationCore").DefineEnum("System.Windows.Visibility", TypeAttributes.Public, typeof(byte));
-                eb.DefineLiteral("Visible", (byte)0);
-                eb.DefineLiteral("Hidden", (byte)1);
-                eb.DefineLiteral("Collapsed", (byte)2);
-                eb.CreateType();
-                return ab;
-            };
+            Common.SimulatedSwcom.LendVisibility();
         }
 
         static AMW_MonitorData Monitor(string Gerät, EMPQ_SETTINGS Config = null)
