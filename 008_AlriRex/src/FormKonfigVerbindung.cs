@@ -841,8 +841,9 @@ namespace AlriRex
         private void FormKonfigVerbindung_FormClosing(object sender, FormClosingEventArgs e)
         {
             // Only a close started by OK is validated. The flag is reset first, so a later Cancel
-            // or close after a refused OK is not checked again.
-            if (OK_Pressed)
+            // or close after a refused OK is not checked again. Mono closes before the click handler
+            // runs, so the OK result counts too.
+            if (OK_Pressed || DialogResult == DialogResult.OK)
             {
                 OK_Pressed = false;
                 // bOK has DialogResult.OK, so a click already starts closing. Cancelling here

@@ -42,10 +42,10 @@ namespace AlriRex
             {
                 string d = ConnectionFile.Read(f);
                 if (d == String.Empty) continue;
-                GARNENOConnectionType t;
+                FRAKOConnectionType t;
                 ComParam p;
                 if (!ConnectionTools.GetConnectionParamsFromOpenParamStr(d, out t, out p)) continue;
-                if (!ConnectionTools.GARNENOConnectionTypeErlaubt(erlaubteGeräte, t, p)) continue;
+                if (!ConnectionTools.FRAKOConnectionTypeErlaubt(erlaubteGeräte, t, p)) continue;
                 // Listeneintrag erzeugen, Datei im Objekt speichern
                 VerbindungsEintrag v = new VerbindungsEintrag(f, d);
                 // Namen in die Listbox eintragen
@@ -219,9 +219,9 @@ namespace AlriRex
         {
             if (lbVerbindungen.SelectedIndex < 0) return;
             VerbindungsEintrag v = (VerbindungsEintrag)lbVerbindungen.Items[lbVerbindungen.SelectedIndex];
-            VerbindungsKonfig konfig = new VerbindungsKonfig(String.Format(Resources.KonfigFormHeader, v.Name));
+            FormKonfigVerbindung konfig = new FormKonfigVerbindung { Header = String.Format(Resources.KonfigFormHeader, v.Name) };
             string o = v.OpenParam;
-            if (konfig.Show(erlaubteGeräte,ref o) == System.Windows.Forms.DialogResult.OK)
+            if (konfig.ShowKonfig(erlaubteGeräte,ref o) == System.Windows.Forms.DialogResult.OK)
             {
                 ConnectionFile.Save(v.Filename, o, fileformat);
                 // Keeps the list entry in step with the saved file without refilling the list.
@@ -245,9 +245,9 @@ namespace AlriRex
             namedlg.Verbindungsname = tbVerbindung.Text;
             if (namedlg.ShowDialog() == DialogResult.OK)
             {
-                VerbindungsKonfig konfig = new VerbindungsKonfig(String.Format(Resources.KonfigFormHeader, namedlg.Verbindungsname));
+                FormKonfigVerbindung konfig = new FormKonfigVerbindung { Header = String.Format(Resources.KonfigFormHeader, namedlg.Verbindungsname) };
                 string o = String.Empty;
-                if (konfig.Show(erlaubteGeräte, ref o) == System.Windows.Forms.DialogResult.OK)
+                if (konfig.ShowKonfig(erlaubteGeräte, ref o) == System.Windows.Forms.DialogResult.OK)
                 {
                     // In Datei schreiben
                     ConnectionFile.Save(pfad + namedlg.Verbindungsname + ".CON", o, fileformat);

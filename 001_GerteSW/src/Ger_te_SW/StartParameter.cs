@@ -69,12 +69,13 @@ namespace Geräte_SW{
 
             // The whole command line is upper-cased, so file names, directories and the language
             // come back in upper case. All option names are compared in upper case too.
-            AktCommandLine = Environment.CommandLine.ToUpper();
+            string[] Args = Environment.GetCommandLineArgs();
+            AktCommandLine = String.Join(" ", Args, 1, Args.Length - 1).ToUpper();
 
 
             // Splitting on '/' removes the slash from every value, so a value containing '/' is
-            // cut there and the rest is reported as an unknown option. Element 0 is the program
-            // path.
+            // cut there and the rest is reported as an unknown option. Element 0 is the text
+            // before the first option.
             ArgTypes = new List<string>(AktCommandLine.Split('/'));
             ArgTypes.RemoveAt(0);
 
