@@ -46,9 +46,15 @@ namespace EMMC_Controls
             return Auftrag.Status;
         }
 
+        /// <summary>A request of Typ for data point DP of this device.</summary>
+        private SysAuftrag_Data NeuerAuftrag(ushort DP, AuftragsTyp Typ)
+        {
+            return new SysAuftrag_Data(new SysID(GR.BK.ID, GR.ID, DP), Typ, new TimeSpan(0, 0, 3));
+        }
+
         private AuftragsStatus WriteByte(ushort DP, byte Wert)
         {
-            SysAuftrag_Data Auftrag = new SysAuftrag_Data(new SysID(GR.BK.ID, GR.ID, DP), AuftragsTyp.Schreiben, new TimeSpan(0, 0, 3));
+            SysAuftrag_Data Auftrag = NeuerAuftrag(DP, AuftragsTyp.Schreiben);
             Auftrag.wByte(Wert, 0);
             return Ausführen(Auftrag);
         }
@@ -58,7 +64,7 @@ namespace EMMC_Controls
         /// </summary>
         private AuftragsStatus ReadProfilwerte(ushort DP, out double?[] Werte)
         {
-            SysAuftrag_Data Auftrag = new SysAuftrag_Data(new SysID(GR.BK.ID, GR.ID, DP), AuftragsTyp.Lesen, new TimeSpan(0, 0, 3));
+            SysAuftrag_Data Auftrag = NeuerAuftrag(DP, AuftragsTyp.Lesen);
             Werte = new double?[4];
             AuftragsStatus Status = Ausführen(Auftrag);
             if (Status >= AuftragsStatus.OK)
@@ -75,8 +81,8 @@ namespace EMMC_Controls
         /// </summary>
         public ResSyncClock SyncClock(out AuftragsStatus Status)
         {
-            SysAuftrag_Data WriteAuftrag = new SysAuftrag_Data(new SysID(GR.BK.ID, GR.ID, 100), AuftragsTyp.Schreiben, new TimeSpan(0, 0, 3));
-            SysAuftrag_Data ReadAuftrag = new SysAuftrag_Data(new SysID(GR.BK.ID, GR.ID, 100), AuftragsTyp.Lesen, new TimeSpan(0, 0, 3));
+            SysAuftrag_Data WriteAuftrag = NeuerAuftrag(100, AuftragsTyp.Schreiben);
+            SysAuftrag_Data ReadAuftrag = NeuerAuftrag(100, AuftragsTyp.Lesen);
             WriteAuftrag.wUInt32(swtools.TimeToTime1980(DateTime.UtcNow), 0);
 
             Status = Ausführen(WriteAuftrag);
@@ -125,7 +131,7 @@ namespace EMMC_Controls
         /// <summary>Switches a switching channel or an output by hand (Aktion), ID names it.</summary>
         public AuftragsStatus SchaltenManuell(ActionType Aktion, ushort ID)
         {
-            SysAuftrag_Data Auftrag = new SysAuftrag_Data(new SysID(GR.BK.ID, GR.ID, 54020), AuftragsTyp.Schreiben, new TimeSpan(0, 0, 3));
+            SysAuftrag_Data Auftrag = NeuerAuftrag(54020, AuftragsTyp.Schreiben);
             Auftrag.Data = new byte[] { (byte)Aktion, (byte)ID, (byte)(ID >> 8) };
             return Ausführen(Auftrag);
         }
@@ -133,7 +139,7 @@ namespace EMMC_Controls
         /// <summary>Writes the target power of profiles 1 to 4 (four values).</summary>
         public AuftragsStatus WriteAktuelleSollleistungen(double[] Sollleistungen)
         {
-            SysAuftrag_Data Auftrag = new SysAuftrag_Data(new SysID(GR.BK.ID, GR.ID, 54003), AuftragsTyp.Schreiben, new TimeSpan(0, 0, 3));
+            SysAuftrag_Data Auftrag = NeuerAuftrag(54003, AuftragsTyp.Schreiben);
             Auftrag.Data = new byte[32];
             for (int i = 0; i < 4; i++)
                 BitConverter.GetBytes(Sollleistungen[i]).CopyTo(Auftrag.Data, i * 8);
