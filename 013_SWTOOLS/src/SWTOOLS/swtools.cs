@@ -217,9 +217,11 @@ namespace SWTOOLS
 			}
 		}
 
-		// Trimmed, non-empty lines of every section named Section (case ignored); "" = the lines
-		// before the first [section] header, or all lines of a list holding no header.
-		private static List<string> INI_Zeilen( List<string> Lines, string Section )
+		/// <summary>
+		/// Trimmed, non-empty lines of every section named Section (case ignored), without its header;
+		/// "" = the lines before the first [section] header, or all lines of a list holding no header.
+		/// </summary>
+		public static List<string> INI_GetSectionContent( List<string> Lines, string Section )
 		{
 			List<string> Erg = new List<string>();
 			string Akt = string.Empty;
@@ -237,7 +239,7 @@ namespace SWTOOLS
 		/// <summary>Trimmed value of Key=Value in the section (key case ignored), null if missing.</summary>
 		public static string INI_GetString( List<string> Lines, string Section, string Key )
 		{
-			foreach ( string s in INI_Zeilen( Lines, Section ) )
+			foreach ( string s in INI_GetSectionContent( Lines, Section ) )
 			{
 				int p = s.IndexOf( '=' );
 				if ( p > 0 && string.Equals( s.Substring( 0, p ).Trim(), Key, StringComparison.OrdinalIgnoreCase ) )
@@ -266,16 +268,10 @@ namespace SWTOOLS
 			return Erg;
 		}
 
-		/// <summary>Lines of the section, without its header.</summary>
-		public static List<string> INI_GetSectionContent( List<string> Lines, string Section )
-		{
-			return INI_Zeilen( Lines, Section );
-		}
-
 		/// <summary>Whole lines of the section whose key begins with KeyPrefix.</summary>
 		public static List<string> INI_GetLinesInSections_Where_KeyBeginsWith( List<string> Lines, string Section, string KeyPrefix )
 		{
-			return INI_Zeilen( Lines, Section ).FindAll( s => s.StartsWith( KeyPrefix, StringComparison.OrdinalIgnoreCase ) );
+			return INI_GetSectionContent( Lines, Section ).FindAll( s => s.StartsWith( KeyPrefix, StringComparison.OrdinalIgnoreCase ) );
 		}
 		#endregion
 
