@@ -104,7 +104,8 @@ namespace EMPQ_Control
     public abstract class EVENT
     {
         public ushort ID { get; set; }
-        public abstract EventType Type { get; }
+        /// <summary>The EventType of the class's name.</summary>
+        public EventType Type { get { return (EventType)Enum.Parse(typeof(EventType), GetType().Name); } }
 
         public static EVENT Create(EventType Type)
         {
@@ -112,15 +113,14 @@ namespace EMPQ_Control
         }
     }
 
-    public class E_POWERON : EVENT { public override EventType Type { get { return EventType.E_POWERON; } } }
-    public class E_POWEROFF : EVENT { public override EventType Type { get { return EventType.E_POWEROFF; } } }
-    public class E_EXTREMARESET : EVENT { public override EventType Type { get { return EventType.E_EXTREMARESET; } } }
-    public class E_TIMECHANGED : EVENT { public override EventType Type { get { return EventType.E_TIMECHANGED; } } }
-    public class E_MEASURINGFINISHED : EVENT { public override EventType Type { get { return EventType.E_MEASURINGFINISHED; } } }
+    public class E_POWERON : EVENT { }
+    public class E_POWEROFF : EVENT { }
+    public class E_EXTREMARESET : EVENT { }
+    public class E_TIMECHANGED : EVENT { }
+    public class E_MEASURINGFINISHED : EVENT { }
 
     public class E_COUNTERSET : EVENT
     {
-        public override EventType Type { get { return EventType.E_COUNTERSET; } }
         public Counter Counter { get; set; }
     }
 
@@ -130,19 +130,17 @@ namespace EMPQ_Control
         public ChangeSource Source { get; set; }
     }
 
-    public class E_LIMITCHANGED : E_CHANGED { public override EventType Type { get { return EventType.E_LIMITCHANGED; } } }
-    public class E_CONFIGCHANGED : E_CHANGED { public override EventType Type { get { return EventType.E_CONFIGCHANGED; } } }
+    public class E_LIMITCHANGED : E_CHANGED { }
+    public class E_CONFIGCHANGED : E_CHANGED { }
 
     public class E_TIMEEVENT : EVENT
     {
-        public override EventType Type { get { return EventType.E_TIMEEVENT; } }
         public ushort TimeEvent_ID { get; set; }
     }
 
     /// <summary>A measuring point passing Limit (with Hysteresis) for Delay seconds or by Integral.</summary>
     public class E_LIMITEXCEEDING : EVENT
     {
-        public override EventType Type { get { return EventType.E_LIMITEXCEEDING; } }
         public ushort Source_ID { get; set; }
         public float Limit { get; set; }
         public float Hysteresis { get; set; }
@@ -155,7 +153,6 @@ namespace EMPQ_Control
     /// <summary>The voltage of a phase (0 = any) leaving Voltage_eff ± Tolerance_abs.</summary>
     public class E_ENVELOPEVIOLATION : EVENT
     {
-        public override EventType Type { get { return EventType.E_ENVELOPEVIOLATION; } }
         public byte Phase { get; set; }
         public float Voltage_eff { get; set; }
         public float Tolerance_abs { get; set; }
@@ -166,7 +163,8 @@ namespace EMPQ_Control
     {
         public ushort ID { get; set; }
         public string Name { get; set; } = String.Empty;
-        public abstract ActionType Type { get; }
+        /// <summary>The ActionType of the class's name.</summary>
+        public ActionType Type { get { return (ActionType)Enum.Parse(typeof(ActionType), GetType().Name); } }
 
         public static ACTION Create(ActionType Type)
         {
@@ -174,10 +172,10 @@ namespace EMPQ_Control
         }
     }
 
-    public class ACT_NONE : ACTION { public override ActionType Type { get { return ActionType.ACT_NONE; } } }
-    public class ACT_AQUIREANALYSIS_EN50160 : ACTION { public override ActionType Type { get { return ActionType.ACT_AQUIREANALYSIS_EN50160; } } }
-    public class ACT_AQUIREANALYSIS_IEC61000_2_2 : ACTION { public override ActionType Type { get { return ActionType.ACT_AQUIREANALYSIS_IEC61000_2_2; } } }
-    public class ACT_RESETEXTREMVALUES : ACTION { public override ActionType Type { get { return ActionType.ACT_RESETEXTREMVALUES; } } }
+    public class ACT_NONE : ACTION { }
+    public class ACT_AQUIREANALYSIS_EN50160 : ACTION { }
+    public class ACT_AQUIREANALYSIS_IEC61000_2_2 : ACTION { }
+    public class ACT_RESETEXTREMVALUES : ACTION { }
 
     /// <summary>A message to one or two addresses (e-mail address or phone number).</summary>
     public abstract class ACT_MESSAGE : ACTION
@@ -188,17 +186,15 @@ namespace EMPQ_Control
 
     public class ACT_EMAIL : ACT_MESSAGE
     {
-        public override ActionType Type { get { return ActionType.ACT_EMAIL; } }
         public Max_AttachmentSize MaxAttachmentSize { get; set; }
     }
 
-    public class ACT_SMS : ACT_MESSAGE { public override ActionType Type { get { return ActionType.ACT_SMS; } } }
-    public class ACT_FAX : ACT_MESSAGE { public override ActionType Type { get { return ActionType.ACT_FAX; } } }
+    public class ACT_SMS : ACT_MESSAGE { }
+    public class ACT_FAX : ACT_MESSAGE { }
 
     /// <summary>Records MeteringMPs at each time event for at most MaxDuration seconds.</summary>
     public class ACT_STARTMETERING : ACTION
     {
-        public override ActionType Type { get { return ActionType.ACT_STARTMETERING; } }
         public ushort Pretrigger { get; set; }
         public float IntegralTimeForExtrema { get; set; }
         public uint MaxDuration { get; set; }
@@ -208,7 +204,6 @@ namespace EMPQ_Control
 
     public class ACT_AQUIRECURVE : ACTION
     {
-        public override ActionType Type { get { return ActionType.ACT_AQUIRECURVE; } }
         public ushort Pretrigger { get; set; }
         public Curve_Data CurveData { get; set; }
         public Curve_Duration CurveDuration { get; set; }
@@ -216,33 +211,28 @@ namespace EMPQ_Control
 
     public class ACT_RESETCOUNTER : ACTION
     {
-        public override ActionType Type { get { return ActionType.ACT_RESETCOUNTER; } }
         public Counter Counter { get; set; }
     }
 
     public class ACT_S0OUTPUT : ACTION
     {
-        public override ActionType Type { get { return ActionType.ACT_S0OUTPUT; } }
         public ushort Output_ID { get; set; }
         public ushort Duration { get; set; }
     }
 
     public class ACT_ALARMREL : ACTION
     {
-        public override ActionType Type { get { return ActionType.ACT_ALARMREL; } }
         public ushort Duration { get; set; }
     }
 
     public class ACT_PRINTER : ACTION
     {
-        public override ActionType Type { get { return ActionType.ACT_PRINTER; } }
         public string IPAddr { get; set; } = String.Empty;
         public PrinterType PrinterType { get; set; }
     }
 
     public class ACT_DISPLAY : ACTION
     {
-        public override ActionType Type { get { return ActionType.ACT_DISPLAY; } }
         public DisplayDuration DisplayDuration { get; set; }
     }
 

@@ -161,8 +161,7 @@ namespace EMPQ_Control
                         EMPQ_Tools.GetNameUndEinheit(MP, Config, out MPName, out Einheit);
                         return String.Format("{0} {1} {2} {3}", MPName, TriggerWhen == TriggerWhen.Greater ? ">" : "<", Limit, Einheit).Trim();
                     case EventType.E_TIMEEVENT:
-                        TIMEEVENT TE = Config == null ? null : Config.TimeEvents.Find(T => T.ID == TimeEvent_ID);
-                        return String.Format("{0}: {1}", Typ, TE == null ? TimeEvent_ID.ToString() : TE.Name);
+                        return String.Format("{0}: {1}", Typ, EMPQ_Tools.TimeEventName(TimeEvent_ID, Config));
                     case EventType.E_COUNTERSET:
                         return String.Format("{0}: {1}", Typ, EMPQ_Tools.EnumText(Counter));
                     case EventType.E_LIMITCHANGED:
@@ -474,14 +473,7 @@ namespace EMPQ_Control
 
         public string Source { get { return EMPQ_Tools.SourceName(Source_ID, MPSources, Config); } }
 
-        public string TimeEvent
-        {
-            get
-            {
-                TIMEEVENT TE = Config == null ? null : Config.TimeEvents.Find(T => T.ID == TimeEvent_ID);
-                return TE == null ? TimeEvent_ID.ToString() : TE.Name;
-            }
-        }
+        public string TimeEvent { get { return EMPQ_Tools.TimeEventName(TimeEvent_ID, Config); } }
 
         public DATARECORDING_Notifyable(List<MPSOURCE> MPSources, EMPQ_SETTINGS Config, DATARECORDING DR)
         {

@@ -31,6 +31,13 @@ namespace EMPQ_Control
             return Name;
         }
 
+        /// <summary>Name of the time event ID of Config, or the ID when Config has none of it.</summary>
+        internal static string TimeEventName(ushort ID, EMPQ_SETTINGS Config)
+        {
+            TIMEEVENT TE = Config == null ? null : Config.TimeEvents.Find(T => T.ID == ID);
+            return TE == null ? ID.ToString() : TE.Name;
+        }
+
         /// <summary>
         /// The SMS services of the UI language: the lines of SMSSERVICES.TXT in the data folder, each
         /// "language;name;service number;protocol" (language "*" = all, protocol a SMSProtocol name;

@@ -130,7 +130,6 @@ namespace Tests.EMPQ
     }
 
     /// <summary>EMPQ_ReadWrite (and through it the counter reset) against the simulated device.</summary>
-    [Collection("SWCOM")]
     public class EmpqReadWriteTests
     {
         const string Gerät = "1 2 90 0 s16 EMPQ 2\n1 2 60003 0 s32 Einspeisung\n1 2 450 0 u32 0\n" +
@@ -202,7 +201,6 @@ namespace Tests.EMPQ
     }
 
     /// <summary>The rows of Alarm_Monitor, refreshed from the shared read of data point 50110 as its timer does.</summary>
-    [Collection("SWCOM")]
     public class EmpqAlarmTests
     {
         [Fact]
@@ -224,7 +222,6 @@ namespace Tests.EMPQ
     }
 
     /// <summary>AMW_MonitorData.Update against the simulated device (Visibility lent: tests/Common/SimulatedSwcom.cs).</summary>
-    [Collection("SWCOM")]
     public class EmpqAktuelleMesswerteTests
     {
         static EmpqAktuelleMesswerteTests()
@@ -266,8 +263,8 @@ namespace Tests.EMPQ
         [InlineData(2, 10f, "V")]
         public void THD_follows_the_device_mode_and_is_scaled_to_volts_in_absolute_mode(byte Modus, float THD, string Einheit)
         {
-            ushort Ueff = AMW_MonitorData.Datenpunkte["SA_Ueff"], THD_UI = AMW_MonitorData.Datenpunkte["SA_THD_UI"];
-            AMW_MonitorData AMW = Monitor(string.Format("1 2 {0} 0 u8 {1}\n", AMW_MonitorData.Datenpunkte["SA_THDAquireMode"], Modus) +
+            ushort Ueff = 51003, THD_UI = 51007;
+            AMW_MonitorData AMW = Monitor(string.Format("1 2 51001 0 u8 {0}\n", Modus) +
                 Floats(Ueff, 0, 200, 0, 0, 0, 0, 0) + Floats(THD_UI, 0, 3) + Floats(THD_UI, 40, 5) + Floats(THD_UI, 76, 0));
 
             AMW.Update();
@@ -278,7 +275,7 @@ namespace Tests.EMPQ
         [Fact]
         public void A_failed_asymmetry_read_marks_the_asymmetry_not_the_PEN_values()
         {
-            AMW_MonitorData AMW = Monitor(Floats(AMW_MonitorData.Datenpunkte["SA_UI_PEN"], 0, new float[19]));
+            AMW_MonitorData AMW = Monitor(Floats(51006, 0, new float[19]));
             AMW.ExpStrom_IsExpanded = true;
 
             AMW.Update();
@@ -294,8 +291,8 @@ namespace Tests.EMPQ
         {
             EMPQ_SETTINGS Config = new EMPQ_SETTINGS();
             Config.BasicSettings.TimeServer = Zeitserver;
-            AMW_MonitorData AMW = Monitor(string.Format("1 2 450 0 u32 {0}\n1 2 {1} 1 u8 {2}\n1 2 {1} 5 u8 0\n",
-                swtools.TimeToTime1980(DateTime.UtcNow) - 60, AMW_MonitorData.Datenpunkte["SA_Alarmflags"], Fehler), Config);
+            AMW_MonitorData AMW = Monitor(string.Format("1 2 450 0 u32 {0}\n1 2 51002 1 u8 {1}\n1 2 51002 5 u8 0\n",
+                swtools.TimeToTime1980(DateTime.UtcNow) - 60, Fehler), Config);
 
             AMW.Update();
             Assert.Equal(Modus, AMW.St_TimeError);

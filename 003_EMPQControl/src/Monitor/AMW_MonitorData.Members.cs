@@ -14,101 +14,62 @@ namespace EMPQ_Control.Monitor
     /// </summary>
     public partial class AMW_MonitorData
     {
-        /// <summary>
-        /// Data point number of each request. The numbers are not in the sources and are chosen
-        /// here (the clock is data point 450, which EMPQ_ReadWrite.SyncClock also uses); the
-        /// simulated device of the SWCOM stand-in serves the same numbers (stubs/SWCOM/Geraete.txt).
-        /// </summary>
-        public static readonly Dictionary<string, ushort> Datenpunkte = new Dictionary<string, ushort>
-        {
-            { nameof(SA_Uhrzeit), 450 },
-            { nameof(SA_THDAquireMode), 51001 },
-            { nameof(SA_Alarmflags), 51002 },
-            { nameof(SA_Ueff), 51003 },
-            { nameof(SA_Ieff), 51004 },
-            { nameof(SA_Asymetrie), 51005 },
-            { nameof(SA_UI_PEN), 51006 },
-            { nameof(SA_THD_UI), 51007 },
-            { nameof(SA_Leistung), 51008 },
-            { nameof(SA_Leistung50Hz), 51009 },
-            { nameof(SA_Flicker), 51010 },
-            { nameof(SA_Temperatur), 51011 },
-            { nameof(SA_S0_Leistung), 51012 },
-            { nameof(SA_S0_Zustand), 51013 },
-            { nameof(SA_Ueff_Interv), 51014 },
-            { nameof(SA_Ieff_Interv), 51015 },
-            { nameof(SA_Leistung_IntervMin), 51016 },
-            { nameof(SA_Leistung_IntervMittel), 51017 },
-            { nameof(SA_Leistung_IntervMax), 51018 },
-            { nameof(SA_THD_UI_IntervMittel), 51019 },
-            { nameof(SA_THD_UI_IntervMax), 51020 },
-            { nameof(SA_Ueff_ExtremMin), 51021 },
-            { nameof(SA_Ueff_ExtremMax), 51022 },
-            { nameof(SA_Ieff_ExtremMin), 51023 },
-            { nameof(SA_Ieff_ExtremMax), 51024 },
-            { nameof(SA_THD_U_ExtremMin), 51025 },
-            { nameof(SA_THD_U_ExtremMax), 51026 },
-            { nameof(SA_THD_I_ExtremMin), 51027 },
-            { nameof(SA_THD_I_ExtremMax), 51028 },
-            { nameof(SA_Temperatur_ExtremMin), 51029 },
-            { nameof(SA_Temperatur_ExtremMax), 51030 },
-            { nameof(SA_Leistung_Freq_Ableitstrom_ExtremMin), 51031 },
-            { nameof(SA_Leistung_Freq_Ableitstrom_ExtremMax), 51032 },
-            { nameof(SA_Asymtrie_UI_ExtremMin), 51033 },
-            { nameof(SA_Asymtrie_UI_ExtremMax), 51034 },
-        };
-
         public EMPQ_SETTINGS Config { get; set; }
         public SWCOM_Base SWC { get; set; }
         /// <summary>Start time of the last Update().</summary>
         public DateTime Jetzt { get; set; }
 
+        /// <summary>
+        /// The data point numbers of the requests are not in the sources and are chosen here (the
+        /// clock is data point 450, which EMPQ_ReadWrite.SyncClock also uses); the
+        /// simulated device of the SWCOM stand-in serves the same numbers (stubs/SWCOM/Geraete.txt).
+        /// </summary>
         public AMW_MonitorData(EMPQ_SETTINGS Config, Gerät GR, SWCOM_Base SWC)
         {
             this.Config = Config;
             this.SWC = SWC;
 
-            SA_Uhrzeit = Auftrag(GR, nameof(SA_Uhrzeit));
-            SA_THDAquireMode = Auftrag(GR, nameof(SA_THDAquireMode));
-            SA_Alarmflags = Auftrag(GR, nameof(SA_Alarmflags));
-            SA_Ueff = Auftrag(GR, nameof(SA_Ueff));
-            SA_Ieff = Auftrag(GR, nameof(SA_Ieff));
-            SA_Asymetrie = Auftrag(GR, nameof(SA_Asymetrie));
-            SA_UI_PEN = Auftrag(GR, nameof(SA_UI_PEN));
-            SA_THD_UI = Auftrag(GR, nameof(SA_THD_UI));
-            SA_Leistung = Auftrag(GR, nameof(SA_Leistung));
-            SA_Leistung50Hz = Auftrag(GR, nameof(SA_Leistung50Hz));
-            SA_Flicker = Auftrag(GR, nameof(SA_Flicker));
-            SA_Temperatur = Auftrag(GR, nameof(SA_Temperatur));
-            SA_S0_Leistung = Auftrag(GR, nameof(SA_S0_Leistung));
-            SA_S0_Zustand = Auftrag(GR, nameof(SA_S0_Zustand));
-            SA_Ueff_Interv = Auftrag(GR, nameof(SA_Ueff_Interv));
-            SA_Ieff_Interv = Auftrag(GR, nameof(SA_Ieff_Interv));
-            SA_Leistung_IntervMin = Auftrag(GR, nameof(SA_Leistung_IntervMin));
-            SA_Leistung_IntervMittel = Auftrag(GR, nameof(SA_Leistung_IntervMittel));
-            SA_Leistung_IntervMax = Auftrag(GR, nameof(SA_Leistung_IntervMax));
-            SA_THD_UI_IntervMittel = Auftrag(GR, nameof(SA_THD_UI_IntervMittel));
-            SA_THD_UI_IntervMax = Auftrag(GR, nameof(SA_THD_UI_IntervMax));
-            SA_Ueff_ExtremMin = Auftrag(GR, nameof(SA_Ueff_ExtremMin));
-            SA_Ueff_ExtremMax = Auftrag(GR, nameof(SA_Ueff_ExtremMax));
-            SA_Ieff_ExtremMin = Auftrag(GR, nameof(SA_Ieff_ExtremMin));
-            SA_Ieff_ExtremMax = Auftrag(GR, nameof(SA_Ieff_ExtremMax));
-            SA_THD_U_ExtremMin = Auftrag(GR, nameof(SA_THD_U_ExtremMin));
-            SA_THD_U_ExtremMax = Auftrag(GR, nameof(SA_THD_U_ExtremMax));
-            SA_THD_I_ExtremMin = Auftrag(GR, nameof(SA_THD_I_ExtremMin));
-            SA_THD_I_ExtremMax = Auftrag(GR, nameof(SA_THD_I_ExtremMax));
-            SA_Temperatur_ExtremMin = Auftrag(GR, nameof(SA_Temperatur_ExtremMin));
-            SA_Temperatur_ExtremMax = Auftrag(GR, nameof(SA_Temperatur_ExtremMax));
-            SA_Leistung_Freq_Ableitstrom_ExtremMin = Auftrag(GR, nameof(SA_Leistung_Freq_Ableitstrom_ExtremMin));
-            SA_Leistung_Freq_Ableitstrom_ExtremMax = Auftrag(GR, nameof(SA_Leistung_Freq_Ableitstrom_ExtremMax));
-            SA_Asymtrie_UI_ExtremMin = Auftrag(GR, nameof(SA_Asymtrie_UI_ExtremMin));
-            SA_Asymtrie_UI_ExtremMax = Auftrag(GR, nameof(SA_Asymtrie_UI_ExtremMax));
+            SA_Uhrzeit = Auftrag(GR, 450);
+            SA_THDAquireMode = Auftrag(GR, 51001);
+            SA_Alarmflags = Auftrag(GR, 51002);
+            SA_Ueff = Auftrag(GR, 51003);
+            SA_Ieff = Auftrag(GR, 51004);
+            SA_Asymetrie = Auftrag(GR, 51005);
+            SA_UI_PEN = Auftrag(GR, 51006);
+            SA_THD_UI = Auftrag(GR, 51007);
+            SA_Leistung = Auftrag(GR, 51008);
+            SA_Leistung50Hz = Auftrag(GR, 51009);
+            SA_Flicker = Auftrag(GR, 51010);
+            SA_Temperatur = Auftrag(GR, 51011);
+            SA_S0_Leistung = Auftrag(GR, 51012);
+            SA_S0_Zustand = Auftrag(GR, 51013);
+            SA_Ueff_Interv = Auftrag(GR, 51014);
+            SA_Ieff_Interv = Auftrag(GR, 51015);
+            SA_Leistung_IntervMin = Auftrag(GR, 51016);
+            SA_Leistung_IntervMittel = Auftrag(GR, 51017);
+            SA_Leistung_IntervMax = Auftrag(GR, 51018);
+            SA_THD_UI_IntervMittel = Auftrag(GR, 51019);
+            SA_THD_UI_IntervMax = Auftrag(GR, 51020);
+            SA_Ueff_ExtremMin = Auftrag(GR, 51021);
+            SA_Ueff_ExtremMax = Auftrag(GR, 51022);
+            SA_Ieff_ExtremMin = Auftrag(GR, 51023);
+            SA_Ieff_ExtremMax = Auftrag(GR, 51024);
+            SA_THD_U_ExtremMin = Auftrag(GR, 51025);
+            SA_THD_U_ExtremMax = Auftrag(GR, 51026);
+            SA_THD_I_ExtremMin = Auftrag(GR, 51027);
+            SA_THD_I_ExtremMax = Auftrag(GR, 51028);
+            SA_Temperatur_ExtremMin = Auftrag(GR, 51029);
+            SA_Temperatur_ExtremMax = Auftrag(GR, 51030);
+            SA_Leistung_Freq_Ableitstrom_ExtremMin = Auftrag(GR, 51031);
+            SA_Leistung_Freq_Ableitstrom_ExtremMax = Auftrag(GR, 51032);
+            SA_Asymtrie_UI_ExtremMin = Auftrag(GR, 51033);
+            SA_Asymtrie_UI_ExtremMax = Auftrag(GR, 51034);
         }
 
-        /// <summary>A read request for the data point the table gives the name.</summary>
-        static SysAuftrag_Data Auftrag(Gerät GR, string Name)
+        /// <summary>A read request for the data point.</summary>
+        static SysAuftrag_Data Auftrag(Gerät GR, ushort Datenpunkt)
         {
-            return new SysAuftrag_Data(new SysID(GR.BK.ID, GR.ID, Datenpunkte[Name]), AuftragsTyp.Lesen, new TimeSpan(0, 0, 3));
+            return new SysAuftrag_Data(new SysID(GR.BK.ID, GR.ID, Datenpunkt), AuftragsTyp.Lesen, new TimeSpan(0, 0, 3));
         }
 
         #region | Requests |
