@@ -24,10 +24,6 @@ namespace AlriRex
         /// Set by tbIPAdresse_Validating and cleared by ResetErrorProvider. FormClosing checks it.
         /// </summary>
         private bool Eingabefehler = false;
-        /// <summary>
-        /// Set only by the OK button, so FormClosing can tell an OK close from a Cancel.
-        /// </summary>
-        private bool OK_Pressed = false;
         #endregion // fields ------------------------------------------------
 
         public string Header
@@ -616,7 +612,6 @@ namespace AlriRex
 
         private void bOK_Click(object sender, EventArgs e)
         {
-            OK_Pressed = true;
         }
 
         /// <summary>
@@ -840,12 +835,11 @@ namespace AlriRex
 
         private void FormKonfigVerbindung_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // Only a close started by OK is validated. The flag is reset first, so a later Cancel
-            // or close after a refused OK is not checked again. Mono closes before the click handler
-            // runs, so the OK result counts too.
-            if (OK_Pressed || DialogResult == DialogResult.OK)
+            // Only a close started by OK is validated: bOK's result is set before the form closes
+            // (on Mono even before its click handler runs). A refused close clears the result, so a
+            // later Cancel or close after a refused OK is not checked again.
+            if (DialogResult == DialogResult.OK)
             {
-                OK_Pressed = false;
                 // bOK has DialogResult.OK, so a click already starts closing. Cancelling here
                 // keeps the dialog open while a Validating error is pending or the visible tab
                 // fails CheckDaten.

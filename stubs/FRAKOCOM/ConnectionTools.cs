@@ -95,15 +95,17 @@ namespace FRAKOCOM
             if (art == EMIS_TCP) CT = FRAKOConnectionType.EMIS_ETHER;
             else if (art == FRAKOConnectionType.EMIS_ETHER.ToString() || !Enum.IsDefined(typeof(FRAKOConnectionType), art)) return false;
             else CT = (FRAKOConnectionType)Enum.Parse(typeof(FRAKOConnectionType), art);
-            List<string> keys = new List<string>(Schlüssel(CT) ?? new string[0]);
-            if (keys.Count == 0) return false;
+            string[] keys = Schlüssel(CT);
+            if (keys == null) return false;
             if (doppelpunkt < 0) return true;
             foreach (string teil in OpenParam.Substring(doppelpunkt + 1).Split(';'))
             {
                 int gleich = teil.IndexOf('=');
-                if (gleich < 0 || !keys.Contains(teil.Substring(0, gleich).Trim())) return false;
+                if (gleich < 0) return false;
+                string k = teil.Substring(0, gleich).Trim();
+                if (Array.IndexOf(keys, k) < 0) return false;
                 string w = teil.Substring(gleich + 1).Trim();
-                switch (teil.Substring(0, gleich).Trim())
+                switch (k)
                 {
                     case "IPAdr": CP.IPAdr = w; break;
                     case "Port":

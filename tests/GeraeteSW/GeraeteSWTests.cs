@@ -10,7 +10,6 @@ using Xunit;
 
 namespace Tests.GeraeteSW
 {
-    [Collection("FRAKOCOM")]
     public class GeraeteSWTests
     {
         /// <summary>Runs the example (which parses its command line first) and returns its first line.</summary>
@@ -170,7 +169,10 @@ namespace Tests.GeraeteSW
                 int blau = 0;
                 for (int x = 0; x < bmp.Width; x++)
                     for (int y = 0; y < bmp.Height; y++)
-                        if (bmp.GetPixel(x, y).B > 200 && bmp.GetPixel(x, y).R < 100) blau++;
+                    {
+                        Color c = bmp.GetPixel(x, y);
+                        if (c.B > 200 && c.R < 100) blau++;
+                    }
                 Assert.True(blau > 50); // values of the active channel are printed in blue
             }
         }
