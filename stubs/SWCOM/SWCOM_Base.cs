@@ -105,8 +105,7 @@ namespace SWCOM
                 }
                 byte[] dp;
                 if (!Datenpunkte.TryGetValue(id, out dp)) dp = new byte[0];
-                if (dp.Length < offset + b.Length) Array.Resize(ref dp, offset + b.Length);
-                b.CopyTo(dp, offset);
+                SysAuftrag.Setzen(ref dp, b, offset);
                 Datenpunkte[id] = dp;
             }
         }
@@ -143,7 +142,10 @@ namespace SWCOM
             Fortschritt = 100;
             Fertig = true;
             foreach (SysAuftrag a in Aufträge)
-                erster = DoAuftrag(a, out Fortschritt, out Fertig) ?? erster;
+            {
+                Exception e = DoAuftrag(a, out Fortschritt, out Fertig);
+                if (erster == null) erster = e;
+            }
             return erster;
         }
 

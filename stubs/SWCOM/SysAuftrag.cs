@@ -28,6 +28,13 @@ namespace SWCOM
 
         /// <summary>The data point's bytes after this write.</summary>
         internal abstract byte[] Schreiben(byte[] Datenpunkt);
+
+        /// <summary>Copies Bytes into Ziel from Pos on, lengthening Ziel where they reach past its end.</summary>
+        internal static void Setzen(ref byte[] Ziel, byte[] Bytes, int Pos)
+        {
+            if (Ziel.Length < Pos + Bytes.Length) Array.Resize(ref Ziel, Pos + Bytes.Length);
+            Bytes.CopyTo(Ziel, Pos);
+        }
     }
 
     public class SysAuftrag_Data : SysAuftrag
@@ -47,14 +54,8 @@ namespace SWCOM
         public float rSingle(int Pos) { return BitConverter.ToSingle(Data, Pos); }
         public double rDouble(int Pos) { return BitConverter.ToDouble(Data, Pos); }
 
-        public void wByte(byte Wert, int Pos) { Setzen(new[] { Wert }, Pos); }
-        public void wUInt32(uint Wert, int Pos) { Setzen(BitConverter.GetBytes(Wert), Pos); }
-
-        void Setzen(byte[] Bytes, int Pos)
-        {
-            if (Data.Length < Pos + Bytes.Length) Array.Resize(ref Data, Pos + Bytes.Length);
-            Bytes.CopyTo(Data, Pos);
-        }
+        public void wByte(byte Wert, int Pos) { Setzen(ref Data, new[] { Wert }, Pos); }
+        public void wUInt32(uint Wert, int Pos) { Setzen(ref Data, BitConverter.GetBytes(Wert), Pos); }
 
         internal override void Lesen(byte[] Datenpunkt)
         {
@@ -68,8 +69,7 @@ namespace SWCOM
         internal override byte[] Schreiben(byte[] Datenpunkt)
         {
             byte[] neu = (byte[])Datenpunkt.Clone();
-            if (neu.Length < Offset + Data.Length) Array.Resize(ref neu, Offset + Data.Length);
-            Data.CopyTo(neu, Offset);
+            Setzen(ref neu, Data, Offset);
             return neu;
         }
     }
