@@ -10,7 +10,6 @@ using static Tests.AlriRex.Dialogtreiber;
 
 namespace Tests.AlriRex
 {
-    [Collection("FRAKOCOM")]
     public class AlriRexTests
     {
         static readonly Gerätetyp[] Alle = { Gerätetyp.EBP, Gerätetyp.PROTOTYP, Gerätetyp.CLASSIC_BM, Gerätetyp.DEZENTRALE_PERIPHERIE, Gerätetyp.CLASSIC_BK, Gerätetyp.EMIS_BK };

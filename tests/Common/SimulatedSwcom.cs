@@ -3,14 +3,9 @@ using System.IO;
 using System.Reflection;
 using System.Reflection.Emit;
 using SWCOM;
-using Xunit;
 
 namespace Tests.Common
 {
-    /// <summary>Tests that point SWCOM_GERAETE at a device file of their own run one at a time.</summary>
-    [CollectionDefinition("SWCOM", DisableParallelization = true)]
-    public class SwcomCollection { }
-
     public static class SimulatedSwcom
     {
         static bool VisibilityLent;

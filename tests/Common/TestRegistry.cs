@@ -1,13 +1,12 @@
 using System;
 using System.IO;
 using Microsoft.Win32;
-using Xunit;
 
 namespace Tests.Common
 {
     /// <summary>
-    /// Tests that read or write the registry run in the "Registry" collection, one at a time. Under Mono the
-    /// registry is a folder of files: it is pointed at a folder of this test run before the first access.
+    /// Under Mono the registry is a folder of files: it is pointed at a folder of this test run before the
+    /// first access.
     /// </summary>
     public static class TestRegistry
     {
@@ -29,7 +28,4 @@ namespace Tests.Common
             }
         }
     }
-
-    [CollectionDefinition("Registry", DisableParallelization = true)]
-    public class RegistryCollection { }
 }

@@ -15,7 +15,6 @@ namespace Tests.EMMC
     /// System.Windows.Visibility values: the EMPQ monitor tests lend the process that enum. The tests
     /// share the EMPQ tests' device loader and their collection, as all point SWCOM_GERAETE at a file.
     /// </summary>
-    [Collection("SWCOM")]
     public class EmmcMonitorTests
     {
         static readonly Gerät_PNET GR = new Gerät_PNET { ID = 1, Name = "EMMC 1", BK = new Buskoppler { ID = 1 } };

@@ -5,13 +5,6 @@ using Xunit;
 
 namespace Tests.GeraeteSW
 {
-    /// <summary>
-    /// Tests that open a FRAKOCOM connection point the setting FRAKOCOM_GERAETE at a device file of
-    /// their own, so they run one at a time.
-    /// </summary>
-    [CollectionDefinition("FRAKOCOM", DisableParallelization = true)]
-    public class FrakocomCollection { }
-
     public static class SimDatei
     {
         public const string Geräte =

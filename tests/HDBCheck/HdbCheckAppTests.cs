@@ -159,7 +159,6 @@ namespace Tests.HDBCheck
         }
     }
 
-    [Collection("Registry")]
     public class HdbCheckStartTests
     {
         [Fact]

@@ -8,7 +8,6 @@ using Xunit;
 
 namespace Tests.TalriTra
 {
-    [Collection("Registry")]
     public class FToolsRegistryTests
     {
         private static readonly char S = Path.DirectorySeparatorChar;
