@@ -196,7 +196,18 @@ namespace Tests.TELTATECMail
                     }
                 };
                 timer.Start();
-                Application.Run(form);
+                // The program starts without a synchronization context, so WinForms installs its own and
+                // MainForm's awaits resume on the UI thread; under xunit the test's context would take them.
+                System.Threading.SynchronizationContext testContext = System.Threading.SynchronizationContext.Current;
+                System.Threading.SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                try
+                {
+                    Application.Run(form);
+                }
+                finally
+                {
+                    System.Threading.SynchronizationContext.SetSynchronizationContext(testContext);
+                }
             }
 
             return File.ReadAllLines(erg);
