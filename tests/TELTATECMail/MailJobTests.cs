@@ -190,7 +190,13 @@ namespace Tests.TELTATECMail
                         onDialog = null;
                     }
 
-                    if ((File.Exists(erg) || clock.Elapsed.TotalSeconds > 60) && form.Visible)
+                    if (clock.Elapsed.TotalSeconds > 60)
+                    {
+                        // A job that hangs fails its test instead of holding up the whole run: the topmost window
+                        // closes on each tick.
+                        Application.OpenForms.Cast<Form>().LastOrDefault()?.Close();
+                    }
+                    else if (File.Exists(erg) && form.Visible)
                     {
                         form.Close();
                     }
