@@ -33,6 +33,7 @@ namespace AlriRex
         {
             // Dateien im Pfad suchen
             string[] dateien = Directory.GetFiles(pfad, "*.CON", SearchOption.TopDirectoryOnly);
+            Array.Sort(dateien, (a, b) => string.CompareOrdinal(Path.GetFileNameWithoutExtension(a), Path.GetFileNameWithoutExtension(b)));
 
             // Clearing first keeps repeated calls from duplicating entries. Files that read empty,
             // fail to parse, or have a device type not allowed by erlaubteGeräte are skipped

@@ -63,7 +63,7 @@ internal sealed class MailConfiguration
                     {
                         configuration.Password = LegacyCrypto.UnprotectWithLegacyFallback(value, LegacyKey);
                     }
-                    catch (InvalidOperationException)
+                    catch (Exception exception) when (exception is InvalidOperationException or FormatException)
                     {
                         configuration.Password = string.Empty;
                     }

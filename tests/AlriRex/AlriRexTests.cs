@@ -31,7 +31,7 @@ namespace Tests.AlriRex
             using (t) return new FormVerbindungsmanager().ShowVerbindungsManager(dir, ConFileFormat.ANSI, erlaubt, ref name, out op);
         }
 
-        static string[] Einträge(Form f) { return Ctl<ListBox>(f, "lbVerbindungen").Items.Cast<object>().Select(o => o.ToString()).OrderBy(s => s).ToArray(); }
+        static string[] Einträge(Form f) { return Ctl<ListBox>(f, "lbVerbindungen").Items.Cast<object>().Select(o => o.ToString()).ToArray(); }
 
         static string Datei(string dir, string name) { return File.ReadAllText(Path.Combine(dir, name + ".CON")); }
 
@@ -40,6 +40,10 @@ namespace Tests.AlriRex
         {
             string[] liste = null;
             string info = null, name = "", op;
+            string dir = Ordner();
+            // Created after KESSEL, so a directory listing may give them first; the list is sorted.
+            File.WriteAllText(Path.Combine(dir, "KESSEL9.CON"), "EMIS_RS232:Port=COM8");
+            File.WriteAllText(Path.Combine(dir, "KESSEL5.CON"), "EMIS_RS232:Port=COM5");
             var t = new Dialogtreiber().Dann("FormVerbindungsmanager", f =>
             {
                 liste = Einträge(f);
@@ -47,8 +51,8 @@ namespace Tests.AlriRex
                 info = Ctl<Label>(f, "lVerbindungsInfo").Text;
                 Klick(f, "bSchließen");
             });
-            Assert.Equal(DialogResult.Cancel, Manager(Ordner(), new[] { Gerätetyp.CLASSIC_BM, Gerätetyp.CLASSIC_BK }, ref name, out op, t));
-            Assert.Equal(new[] { "HALLE3", "KESSEL" }, liste);
+            Assert.Equal(DialogResult.Cancel, Manager(dir, new[] { Gerätetyp.CLASSIC_BM, Gerätetyp.CLASSIC_BK }, ref name, out op, t));
+            Assert.Equal(new[] { "HALLE3", "KESSEL", "KESSEL5", "KESSEL9" }, liste);
             Assert.Contains("COM2", info);
             Assert.Equal("", name + op);
         }

@@ -203,6 +203,13 @@ namespace Tests.GeraeteSW
             con.DoAufträge();
             mon.ReadDatetimeZyklisch(ref uhr);
             Assert.InRange(uhr, neu, neu.AddSeconds(5));
+
+            // A bus address with no device: the monitor of all channels returns the error it read.
+            PNETEMAM stumm = new PNETEMAM(con, new GeräteInfo(50, "", 550, 1, 313), ref data);
+            KanalInfo[] alle = { ki };
+            stumm.ReadAllKanalInfoZyklisch(ref alle);
+            con.DoAufträge();
+            Assert.Equal(eStatus.eE_Timeout, stumm.ReadAllKanalInfoZyklisch(ref alle));
         }
     }
 }

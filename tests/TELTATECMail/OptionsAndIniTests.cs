@@ -95,6 +95,7 @@ namespace Tests.TELTATECMail
 
         [Theory]
         [InlineData("4D0065")]
+        [InlineData("Geheim")]
         [InlineData("DPAPI-USER:AAAA")]
         public void A_password_that_cannot_be_read_is_left_empty_and_the_rest_loads(string stored)
         {

@@ -196,7 +196,7 @@ namespace Geräte_SW
                     AddKanalInfoAuftrag(AktGI.BusAdr, ref A_MonitorKanalData[i], (int)i + 1); // Neuer Bus-Auftrag
                     if ((int)Status < 0)
                     {
-                        return A_MonitorKanalData[i].Status;
+                        return Status;
                     }
                 }
             }
