@@ -32,6 +32,15 @@ namespace WpfHost
             Application App = new Application();
             SWCOM_Base SWC = new SWCOM_Base();
             EMMC_SETTINGS EMMC = new EMMC_SETTINGS();
+            // Settings of the sample EMMC: target power of profile 1 from its minimum (54004) to 200,
+            // switching channels 1 and 2 (54010, MWS 301/302) on outputs 1 and 2, outputs 3-5 free for the
+            // traffic light (54011), alarm 1 on U L1-N (54013); the host's own bus-coupler list for WinBKEdit.
+            foreach (PROFILE P in EMMC.Profiles) P.TargetDemandMax = 200;
+            EMMC.Profiles[0].TargetDemandMin = 50;
+            for (ushort i = 1; i <= 5; i++) EMMC.OutputChannels.Add(new OUTPUTCHANNEL { ID = i, Name = "Ausgang " + i });
+            for (ushort i = 1; i <= 2; i++) EMMC.SwitchingChannels.Add(new SWITCHINGCHANNEL { ID = i, Name = "Schaltkanal " + i, State = SwitchingChannelState.Reg, OutputChannel_ID = i });
+            EMMC.AlarmSettings.Alarms.Add(new ALARM { ID = 1, Active = true, Source_ID = 3007, TriggerWhen = AlarmTriggerWhen.Greater, Limit = 250, Einheit = "V" });
+            List<BUSCOUPLER> BKs = new List<BUSCOUPLER>();
             EMPQ_SETTINGS EMPQ = new EMPQ_SETTINGS();
             // Bus coupler 1 of the sample file: device 1 the EMMC (type 1), device 2 the EMPQ (type 2); the
             // firmware is the one the pages' newest options need.
@@ -55,12 +64,22 @@ namespace WpfHost
                 ["002 ConfigEmailSms"] = () => Zeige(new EMMC_Controls.ConfigEmailSms(GR_EMMC), EMMC),
                 ["002 Monitor_AktuelleMesswerte"] = () => Zeige(new Monitor_AktuelleMesswerte(EMMC, GR_EMMC, SWC), EMMC),
                 ["002 Monitor_Schaltkanalhistorie"] = () => Zeige(new Monitor_Schaltkanalhistorie(EMMC, GR_EMMC, SWC), EMMC),
+                ["002 Monitor_TrendAnzeige"] = () => Zeige(new EMMC_Controls.Monitor_TrendAnzeige.Monitor_TrendAnzeige(EMMC, GR_EMMC, SWC), EMMC),
+                ["002 WinBKEdit (Buskoppler hinzufügen oder umbenennen)"] = () =>
+                {
+                    // As the device program's bus-coupler page: "neu" adds a bus coupler, a chosen one is renamed in place.
+                    object Wahl;
+                    if (!new ListAuswahl("Buskoppler", "Buskoppler:", null).ShowModal(new List<object>(BKs) { "neu" }, "neu", out Wahl)) return;
+                    BUSCOUPLER BC = Wahl as BUSCOUPLER;
+                    if (new WinBKEdit { Owner = Fenster }.ShowModal("Buskoppler", ref BC, BKs, EMMC.RS485_Settings) && !BKs.Contains(BC)) BKs.Add(BC);
+                },
                 ["003 ConfigAnalog"] = () => Zeige(new EMPQ_Control.ConfigAnalog(GR_EMPQ, SWC, MP_EMPQ), EMPQ),
                 ["003 ConfigEmailSms"] = () => Zeige(new EMPQ_Control.ConfigEmailSms(GR_EMPQ), EMPQ),
                 ["003 ConfigEreignisquellen"] = () => Zeige(new ConfigEreignisquellen(GR_EMPQ), EMPQ),
                 ["003 ConfigEreignisse"] = () => Zeige(new ConfigEreignisse(GR_EMPQ, SWC, MP_EMPQ), EMPQ),
                 ["003 ConfigMessung"] = () => Zeige(new ConfigMessung(GR_EMPQ, SWC), EMPQ),
                 ["003 Alarm_Monitor"] = () => Zeige(new Alarm_Monitor(EMPQ, GR_EMPQ, SWC, MP_EMPQ), EMPQ),
+                ["003 AktuelleMesswerte_Monitor"] = () => Zeige(new AktuelleMesswerte_Monitor(EMPQ, GR_EMPQ, SWC), EMPQ),
                 ["003 Messung_Monitor (METERING-Datei)"] = () =>
                 {
                     OpenFileDialog Dlg = new OpenFileDialog();

@@ -55,7 +55,7 @@ namespace Diagramm
   public class YAxis : INotifyPropertyChanged
   {
     private double min, max;
-    private AutorangeMode autoSize = AutorangeMode.Manual;
+    private AutorangeMode autoSize = AutorangeMode.Max;
     private string unit;
 
     public YAxis(double Min, double Max, Color Color, YAxisPos Position, YAxisType AxisType, string Unit)
