@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -34,11 +33,6 @@ namespace EMPQ_Control.Monitor
         /// </summary>
         DispatcherTimer Timer;
 
-        /// <summary>
-        /// Debugausgaben eingeschaltet?
-        /// </summary>
-        protected TraceSwitch TS = new TraceSwitch("DS", "Debugschalter DS");
-
         public AktuelleMesswerte_Monitor()
         {
             InitializeComponent();
@@ -70,13 +64,11 @@ namespace EMPQ_Control.Monitor
 
         private void AktuelleMesswerte_Monitor_Unloaded(object sender, RoutedEventArgs e)
         {
-            Debug.WriteLineIf(TS.TraceInfo, "UNLOADED");
             Timer.Stop();
         }
 
         private void AktuelleMesswerte_Monitor_Loaded(object sender, RoutedEventArgs e)
         {
-            Debug.WriteLineIf(TS.TraceInfo, "LOADED");
             Timer.Start();
         }
 
