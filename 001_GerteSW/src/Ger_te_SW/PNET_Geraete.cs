@@ -230,18 +230,21 @@ namespace Geräte_SW{
             bool Abort = false;
             Res = eStatus.eB_NotYet;
             List<GeräteInfo> GeräteListe = new List<GeräteInfo>();
+            byte MinBusAdr;
             byte MaxBusAdr;
 
             if (CON.AktConnectionIsDirectConnectionToDevice){
+                MinBusAdr = 0;
                 MaxBusAdr = 0;
             }
             else{
+                MinBusAdr = cMinBusAdr;
                 MaxBusAdr = cMaxBusAdr;
             }
 
             // Both handlers can stop the scan through Abort: NewBusAdr before an address is
             // queried, GerätFound after a device has been added.
-            for (byte adr = cMinBusAdr; adr <= MaxBusAdr; adr++){
+            for (byte adr = MinBusAdr; adr <= MaxBusAdr; adr++){
                 if (NewBusAdr != null){
                     NewBusAdr(adr, out Abort);
                     if (Abort){
