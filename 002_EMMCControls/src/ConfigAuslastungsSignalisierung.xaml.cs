@@ -251,7 +251,7 @@ namespace EMMC_Controls
         private bool AusgängeOK(Control Cl)
         {
             int AusgänkeBenutztZaehler = 0;
-            if ((cbChannelGreen.SelectedItem as OUTPUTCHANNEL).ID > 0)
+            if (cbChannelGreen.SelectedItem is OUTPUTCHANNEL && (cbChannelGreen.SelectedItem as OUTPUTCHANNEL).ID > 0)
             {
                 AusgänkeBenutztZaehler++;
                 if (Cl == cbChannelGreen)
@@ -259,7 +259,7 @@ namespace EMMC_Controls
                     return true;
                 }
             }
-            if ((cbChannelYellow.SelectedItem as OUTPUTCHANNEL).ID > 0)
+            if (cbChannelYellow.SelectedItem is OUTPUTCHANNEL && (cbChannelYellow.SelectedItem as OUTPUTCHANNEL).ID > 0)
             {
                 AusgänkeBenutztZaehler++;
                 if (Cl == cbChannelYellow)
@@ -267,7 +267,7 @@ namespace EMMC_Controls
                     return true;
                 }
             }
-            if ((cbChannelRed.SelectedItem as OUTPUTCHANNEL).ID > 0)
+            if (cbChannelRed.SelectedItem is OUTPUTCHANNEL && (cbChannelRed.SelectedItem as OUTPUTCHANNEL).ID > 0)
             {
                 AusgänkeBenutztZaehler++;
                 if (Cl == cbChannelRed)
