@@ -141,7 +141,7 @@ namespace EMPQ_Control
                 grDNS1.Visibility = Visibility.Visible;
                 grDNS2.Visibility = Visibility.Visible;
 
-                if (tbDNS2.Text.Trim() == string.Empty)
+                if (tbDNS2.Text.Trim() == string.Empty || tbDNS1.Text.Trim() != string.Empty)
                 {
                     fehler = IPAddrValidationRule.Check(tbDNS1.Text, ConfigEmailSms_Res.ErrTxtKeinDNS) != ValidationResult.ValidResult;
                     FWTools.ShowControlInErrorStyle(tbDNS1, fehler, Colors.Pink, ConfigEmailSms_Res.ErrTxtKeinDNS, Colors.White, null);
@@ -152,7 +152,7 @@ namespace EMPQ_Control
                     FWTools.ShowControlInErrorStyle(tbDNS1, false, Colors.Pink, ConfigEmailSms_Res.ErrTxtKeinDNS, Colors.White, null);
                 }
 
-                if (tbDNS1.Text.Trim() == string.Empty)
+                if (tbDNS1.Text.Trim() == string.Empty || tbDNS2.Text.Trim() != string.Empty)
                 {
                     fehler = IPAddrValidationRule.Check(tbDNS2.Text, ConfigEmailSms_Res.ErrTxtKeinDNS) != ValidationResult.ValidResult;
                     FWTools.ShowControlInErrorStyle(tbDNS2, fehler, Colors.Pink, ConfigEmailSms_Res.ErrTxtKeinDNS, Colors.White, null);
