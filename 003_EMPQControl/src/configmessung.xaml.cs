@@ -708,6 +708,7 @@ namespace EMPQ_Control
 
             if (selectedMWS == null)
                 e.CanExecute =
+                    FindDiagrammErrors(0).Count == 0 &&
                     FindDiagrammWithThisName(AktMWS.Name, 0) == null &&
                     this.MWSSettings_NA.Count < 25;
             else
