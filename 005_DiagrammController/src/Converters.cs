@@ -59,7 +59,7 @@ namespace DiagrammController
     double get_CosAusAnzeigeWert(double Anz)
     {
       // Reverses the display mapping: 0.05 gives 0.95 and -0.1 gives -0.9.
-      if (Anz > 0)
+      if (Anz >= 0)
         return 1 - Anz;
       else
         return -1 - Anz;
