@@ -396,7 +396,9 @@ namespace AlriRex
         {
             if (tcVerbindungseinstellungen.SelectedTab == tpCOMSERVER)
             {
-                return CheckIPAdr(tbCOMSERVERIPAdresse);
+                if(!CheckIPAdr(tbCOMSERVERIPAdresse)) return false;
+                if(!CheckCombobox(cbCOMSERVERComPort)) return false;
+                return true;
             }
             if (tcVerbindungseinstellungen.SelectedTab == tpETHER)
             {

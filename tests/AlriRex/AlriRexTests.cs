@@ -101,6 +101,12 @@ namespace Tests.AlriRex
                     Klick(f, "bOK");
                     offenNachFehler = f.Visible;
                     Ctl<TextBox>(f, "tbCOMSERVERIPAdresse").Text = "10.0.0.7";
+                    // without a port the dialog stays open for the next step
+                    Ctl<ComboBox>(f, "cbCOMSERVERComPort").SelectedIndex = -1;
+                    Klick(f, "bOK");
+                })
+                .Dann("FormKonfigVerbindung", f =>
+                {
                     Ctl<ComboBox>(f, "cbCOMSERVERComPort").SelectedItem = COMPort.COM3;
                     Klick(f, "bOK");
                 })
