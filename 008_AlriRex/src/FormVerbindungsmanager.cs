@@ -278,7 +278,15 @@ namespace AlriRex
             if (namedlg.ShowDialog() == DialogResult.OK)
             {
                 // Datei umbenennen
-                File.Move(v.Filename, pfad + namedlg.Verbindungsname + ".CON");
+                try
+                {
+                    File.Move(v.Filename, pfad + namedlg.Verbindungsname + ".CON");
+                }
+                catch (IOException ex)
+                {
+                    MessageBox.Show(ex.Message, Resources.HeaderFormEingabeVerbindungsnameUmbenennen, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return;
+                }
                 // Refilling picks up the moved file. The entry is then selected by its new name.
                 FillVerbindungen();
                 SelectVerbindung(namedlg.Verbindungsname, true);

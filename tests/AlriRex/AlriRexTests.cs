@@ -136,6 +136,14 @@ namespace Tests.AlriRex
                 .Dann("FormVerbindungsmanager", f => Klick(f, "bVerbindungUmbenennen"))
                 .Dann("FormEingabeVerbindungsName", f =>
                 {
+                    // KAPUTT.CON exists but is not listed: the move is refused with a message
+                    ((FormEingabeVerbindungsName)f).Verbindungsname = "KAPUTT";
+                    Klick(f, "bOK");
+                })
+                .Dann("MessageBoxForm", f => f.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick())
+                .Dann("FormVerbindungsmanager", f => Klick(f, "bVerbindungUmbenennen"))
+                .Dann("FormEingabeVerbindungsName", f =>
+                {
                     ((FormEingabeVerbindungsName)f).Verbindungsname = "KESSEL2";
                     Klick(f, "bOK");
                 })
