@@ -338,7 +338,7 @@ internal class ConfigForm : Form
         portNumericUpDown.SetBounds(246, 70, 132, 28);
         portNumericUpDown.BorderStyle = BorderStyle.Fixed3D;
         portNumericUpDown.Minimum = 1;
-        portNumericUpDown.Maximum = 9999;
+        portNumericUpDown.Maximum = 65535;
         Controls.Add(portNumericUpDown);
         securityModeLabel = new Label { Left = 76, Top = 116, Width = 156, Height = 28, TextAlign = System.Drawing.ContentAlignment.MiddleRight };
         resources.ApplyResources(securityModeLabel, "securityModeLabel");

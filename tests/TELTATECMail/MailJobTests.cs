@@ -84,6 +84,7 @@ namespace Tests.TELTATECMail
             stored.AuthenticationRequired = true;
             stored.Username = "messwart";
             stored.Password = "Geheim-123";
+            stored.Port = 10025;
             stored.Save(_ini);
             string before = File.ReadAllText(_ini);
             MailConfiguration shown = null;
@@ -98,6 +99,7 @@ namespace Tests.TELTATECMail
 
             Assert.Equal("0", erg[3]);
             Assert.Equal("Geheim-123", shown.Password);
+            Assert.Equal(10025, shown.Port);
             Assert.Equal(new[] { "service@example.org", "kunde@example.org" }, shown.DistributionList);
             if (ok)
             {
