@@ -45,7 +45,11 @@ namespace HDB_Check.App
             // Navigating an already open window replaces its page and reapplies the zoom on
             // DocumentCompleted.
             browser.Navigate(helpFile);
-            Show(owner);
+            if (!Visible)
+            {
+                Show(owner);
+            }
+
             BringToFront();
             Focus();
         }
