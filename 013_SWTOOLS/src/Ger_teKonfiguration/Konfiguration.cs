@@ -19,7 +19,7 @@ namespace GeräteKonfiguration
         {
             try
             {   // catches e.g. file not found
-                using (File.Open(Filename, FileMode.Open)) { }
+                using (File.Open(Filename, FileMode.Open, FileAccess.Read, FileShare.Read)) { }
             }
             catch (Exception ex)
             {
