@@ -234,10 +234,9 @@ namespace EMMC_Controls
                 grDNS1.Visibility = Visibility.Visible;
                 grDNS2.Visibility = Visibility.Visible;
 
-                // At least one DNS server is needed. DNS1 is checked only while DNS2 is blank, and
-                // DNS2 only while DNS1 is blank. If both are blank, both are marked. Once one is
-                // filled, the other is not validated at all.
-                if (tbDNS2.Text.Trim() == string.Empty)
+                // At least one DNS server is needed, and each filled one must be valid. If both are
+                // blank, both are marked.
+                if (tbDNS2.Text.Trim() == string.Empty || tbDNS1.Text.Trim() != string.Empty)
                 {
                     err = (IPAddrValidationRule.Check(tbDNS1.Text, ConfigEmailSms_Res.ErrTxtKeinDNS) != ValidationResult.ValidResult);
                     FWTools.ShowControlInErrorStyle(tbDNS1, err, System.Windows.Media.Colors.Pink, ConfigEmailSms_Res.ErrTxtKeinDNS, System.Windows.Media.Colors.White);
@@ -246,7 +245,7 @@ namespace EMMC_Controls
                 else
                     FWTools.ShowControlInErrorStyle(tbDNS1, false, System.Windows.Media.Colors.Pink, ConfigEmailSms_Res.ErrTxtKeinDNS, System.Windows.Media.Colors.White);
 
-                if (tbDNS1.Text.Trim() == string.Empty)
+                if (tbDNS1.Text.Trim() == string.Empty || tbDNS2.Text.Trim() != string.Empty)
                 {
                     err = (IPAddrValidationRule.Check(tbDNS2.Text, ConfigEmailSms_Res.ErrTxtKeinDNS) != ValidationResult.ValidResult);
                     FWTools.ShowControlInErrorStyle(tbDNS2, err, System.Windows.Media.Colors.Pink, ConfigEmailSms_Res.ErrTxtKeinDNS, System.Windows.Media.Colors.White);
