@@ -335,7 +335,7 @@ public sealed class HdbAnalyzer : IHdbAnalyzer
         try
         {
             var bytes = _storage.ReadCompressedBytes(filePath);
-            if (bytes.Length < 17)
+            if (bytes.Length < HdbRecord.RecordSize)
             {
                 issues.Add("Datei enthaelt keine vollstaendigen HDB-Datensaetze.");
                 return new AnalyzedFileData(Build(filePath, fileInfo, inSelectedRange, isDeleteCandidate, false, true, 0, 0, issues), validRecords);
@@ -343,9 +343,9 @@ public sealed class HdbAnalyzer : IHdbAnalyzer
 
             // The first pass reads fixed 17-byte records aligned to offset 0. Trailing bytes that
             // do not fill a whole record are ignored.
-            for (var offset = 0; offset + 17 <= bytes.Length; offset += 17)
+            for (var offset = 0; offset + HdbRecord.RecordSize <= bytes.Length; offset += HdbRecord.RecordSize)
             {
-                var record = HdbRecord.FromBytes(bytes.AsSpan(offset, 17));
+                var record = HdbRecord.FromBytes(bytes.AsSpan(offset, HdbRecord.RecordSize));
                 if (HdbRecordValidator.IsStrictValid(record, fileInfo))
                 {
                     validRecords.Add(record);
@@ -429,9 +429,9 @@ public sealed class HdbAnalyzer : IHdbAnalyzer
         // This steps one byte at a time, not 17, so records can be found again after inserted or
         // lost bytes shift the alignment. Later hits with the same time and id overwrite earlier
         // ones.
-        for (var offset = 0; offset + 17 <= bytes.Length; offset++)
+        for (var offset = 0; offset + HdbRecord.RecordSize <= bytes.Length; offset++)
         {
-            var record = HdbRecord.FromBytes(bytes.AsSpan(offset, 17));
+            var record = HdbRecord.FromBytes(bytes.AsSpan(offset, HdbRecord.RecordSize));
             if (!HdbRecordValidator.IsLooseValid(record, dsId, grId))
             {
                 continue;
