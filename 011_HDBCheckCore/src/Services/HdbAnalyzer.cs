@@ -264,11 +264,11 @@ public sealed class HdbAnalyzer : IHdbAnalyzer
 
     private static IEnumerable<string> EnumerateDevicePaths(string hdbRootPath)
     {
-        foreach (var dsPath in Directory.EnumerateDirectories(hdbRootPath))
+        foreach (var plantPath in Directory.EnumerateDirectories(hdbRootPath))
         {
-            foreach (var grPath in Directory.EnumerateDirectories(dsPath, "DS_ID_*", SearchOption.TopDirectoryOnly))
+            foreach (var dsPath in Directory.EnumerateDirectories(plantPath, "DS_ID_*", SearchOption.TopDirectoryOnly))
             {
-                foreach (var devicePath in Directory.EnumerateDirectories(grPath, "GR_ID_*", SearchOption.TopDirectoryOnly))
+                foreach (var devicePath in Directory.EnumerateDirectories(dsPath, "GR_ID_*", SearchOption.TopDirectoryOnly))
                 {
                     yield return devicePath;
                 }

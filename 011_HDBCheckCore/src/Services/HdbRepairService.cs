@@ -5,14 +5,14 @@ namespace HDB_Check.Core.Services;
 
 public sealed class HdbRepairService : IHdbRepairService
 {
-    private readonly IHdbStorage _writer;
+    private readonly IHdbStorage _storage;
     private const int TargetCompressedFileSizeBytes = 500 * 1024;
     private const double ChunkFillFactor = 1.10;
     private const double InitialCompressionRatio = 0.35;
 
     public HdbRepairService(IHdbStorage storage)
     {
-        _writer = storage;
+        _storage = storage;
     }
 
     public async Task<RepairResult> RepairAsync(
@@ -133,7 +133,7 @@ public sealed class HdbRepairService : IHdbRepairService
 
                     var targetPath = Path.Combine(outputDir, info.BuildFileName());
                     var bytes = SerializeRecords(validRecords, recordIndex, chunkRecordCount);
-                    var compressedSize = _writer.WriteCompressedBytes(targetPath, bytes);
+                    var compressedSize = _storage.WriteCompressedBytes(targetPath, bytes);
                     // The per-record size estimate is a running weighted mean, two thirds old and
                     // one third the chunk just written. Example: an estimate of 40 and a chunk of
                     // 480,000 bytes over 10,000 records (48 each) gives (80 + 48) / 3 ≈ 42.7. It
@@ -270,14 +270,14 @@ public sealed class HdbRepairService : IHdbRepairService
             return [];
         }
 
-        var bytes = _writer.ReadCompressedBytes(file.FilePath);
+        var bytes = _storage.ReadCompressedBytes(file.FilePath);
         if (bytes.Length < HdbRecord.RecordSize)
         {
             return [];
         }
 
         var records = new List<HdbRecord>();
-        var skippedOldOrFutureCount = 0;
+        var invalidRecordCount = 0;
         for (var offset = 0; offset + HdbRecord.RecordSize <= bytes.Length; offset += HdbRecord.RecordSize)
         {
             var record = HdbRecord.FromBytes(bytes.AsSpan(offset, HdbRecord.RecordSize));
@@ -287,14 +287,14 @@ public sealed class HdbRepairService : IHdbRepairService
             }
             else
             {
-                skippedOldOrFutureCount++;
+                invalidRecordCount++;
             }
         }
 
         // A byte-wise rescan runs when aligned reading found nothing or rejected any record, since
         // a shifted or damaged record breaks the fixed record grid. The rescan is kept only if it
         // yields more records.
-        if (records.Count == 0 || skippedOldOrFutureCount > 0)
+        if (records.Count == 0 || invalidRecordCount > 0)
         {
             var recoveredRecords = RecoverValidRecords(bytes, file.FileInfo);
             if (recoveredRecords.Count > records.Count)
@@ -616,7 +616,7 @@ public sealed class HdbRepairService : IHdbRepairService
         }
 
         var sample = SerializeRecords(records, 0, estimationRecordCount);
-        var sampleCompressedSize = _writer.GetCompressedSize(sample);
+        var sampleCompressedSize = _storage.GetCompressedSize(sample);
         return Math.Max(1, sampleCompressedSize / (double)estimationRecordCount);
     }
 
