@@ -23,7 +23,7 @@ public static class CheckFingerprintBuilder
 
         // Every setting that changes the check result must be in this text, or a stale cache would
         // be reused.
-        var text = string.Join(
+        return string.Join(
                 Environment.NewLine,
                 request.HdbRootPath,
                 request.StartDate?.ToString("yyyy-MM-dd") ?? "-",
@@ -31,7 +31,5 @@ public static class CheckFingerprintBuilder
                 request.DeleteNewerThanDate.ToString("yyyy-MM-dd"),
                 request.AdjustFileNamesForGaps.ToString(),
                 string.Join(Environment.NewLine, files));
-
-        return text;
     }
 }

@@ -255,8 +255,7 @@ public sealed class HdbAnalyzer : IHdbAnalyzer
             var remainingItems = totalFiles - boundedCompleted;
             // ETA scales the elapsed time by remaining over completed; 10 s for 5 of 20 files
             // gives 30 s.
-            var expectedRemaining = TimeSpan.FromTicks((long)(elapsed.Ticks * (remainingItems / (double)boundedCompleted)));
-            eta = expectedRemaining;
+            eta = TimeSpan.FromTicks((long)(elapsed.Ticks * (remainingItems / (double)boundedCompleted)));
         }
 
         progressCallback(new CheckProgressInfo(percent, eta));
