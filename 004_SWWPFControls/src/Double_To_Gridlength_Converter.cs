@@ -12,8 +12,7 @@ namespace SW_WPF_Controls
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            double bb = (double)value;
-            return new GridLength(bb);
+            return new GridLength((double)value);
         }
         /// <summary>
         /// One-way only; binding it two-way throws.

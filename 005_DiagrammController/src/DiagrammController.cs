@@ -180,13 +180,13 @@ namespace DiagrammController
     private void RefreshBindings(Diagram Diagram)
     {
       // Alte Tabs entfernen
-      List<TabItem> Dummy = new List<TabItem>();
+      List<TabItem> AlteTabs = new List<TabItem>();
       foreach (TabItem Item in tcSettings.Items)
       {
         if ((Item.Tag != null) && ((uint)Item.Tag == 1))
-          Dummy.Add(Item);
+          AlteTabs.Add(Item);
       }
-      foreach (TabItem Item in Dummy)
+      foreach (TabItem Item in AlteTabs)
       {
         tcSettings.Items.Remove(Item);
       }
