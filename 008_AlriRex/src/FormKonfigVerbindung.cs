@@ -74,8 +74,8 @@ namespace AlriRex
             // wähle passende Verbindungsart
             for (int Ix = 0; Ix < cbVerbindung.Items.Count; Ix++)
             {
-                eVerbindung ggt = (eVerbindung)cbVerbindung.Items[Ix];
-                if (ggt.Art == va)
+                eVerbindung Eintrag = (eVerbindung)cbVerbindung.Items[Ix];
+                if (Eintrag.Art == va)
                 {
                     cbVerbindung.SelectedIndex = Ix;
                     break;
@@ -797,7 +797,7 @@ namespace AlriRex
             string[] Parts = tb.Text.Split('.');
             if (Parts.Length != 4)
             {
-                errorProvider1.SetError((TextBox)sender, Resources.FehlermeldungInvalidIPAddress);
+                errorProvider1.SetError(tb, Resources.FehlermeldungInvalidIPAddress);
                 // e.Cancel is not set, so focus may leave the box. The error is carried in
                 // Eingabefehler and checked again in FormClosing.
                 Eingabefehler = true;
@@ -820,7 +820,7 @@ namespace AlriRex
             }
             catch (Exception)
             {
-                errorProvider1.SetError((TextBox)sender, Resources.FehlermeldungInvalidIPAddress);
+                errorProvider1.SetError(tb, Resources.FehlermeldungInvalidIPAddress);
                 Eingabefehler = true;
             }
         }
