@@ -166,7 +166,7 @@ namespace Geräte_SW
             UInt16 SWNoKanalDezimalstellen = (UInt16)(cSWNo_Kanal1Dezimalstellen+(Kanal-1)*16);
             // Auftrag_PNET
             Auftrag_PNET Auftrag1 = new Auftrag_PNET(BusAdr, SWNoKanalAktiv, cOffs_KanalAktiv, 1, eRW.SchreibeSW);
-            Auftrag_PNET Auftrag2 = new Auftrag_PNET(BusAdr, SWNoKanalName, cOffs_KanalName, 40, eRW.SchreibeSW);
+            Auftrag_PNET Auftrag2 = new Auftrag_PNET(BusAdr, SWNoKanalName, cOffs_KanalName, PNETEMAM.LängeKanalnamen, eRW.SchreibeSW);
             Auftrag_PNET Auftrag3 = new Auftrag_PNET(BusAdr, SWNoKanalEinheit, cOffs_KanalEinheit, 10, eRW.SchreibeSW);
             Auftrag_PNET Auftrag4 = new Auftrag_PNET(BusAdr, SWNoKanalMultiplikator, cOffs_KanalMultiplikator, 4, eRW.SchreibeSW);
             Auftrag_PNET Auftrag5 = new Auftrag_PNET(BusAdr, SWNoKanalSummand, cOffs_KanalSummand, 4, eRW.SchreibeSW);
@@ -176,7 +176,7 @@ namespace Geräte_SW
             EMAMKanalData EMAM = this.DATA.EMAMAllKanalData[Kanal-1];
 
             Auftrag1.wByte((Byte)(EMAM.Aktiv ? 1 : 0), cOffs_KanalAktiv);
-            Auftrag2.wString(EMAM.Kanalname, cOffs_KanalName, 40);
+            Auftrag2.wString(EMAM.Kanalname, cOffs_KanalName, PNETEMAM.LängeKanalnamen);
             Auftrag3.wString(EMAM.Einheit, cOffs_KanalEinheit, 10);
             Auftrag4.wSingle(EMAM.Multiplikator, cOffs_KanalMultiplikator);
             // The buffer offset is 0 because this request covers only the 4 summand bytes.
@@ -220,7 +220,7 @@ namespace Geräte_SW
             if (ret != eStatus.ok)
                 return ret;
 
-            for (Byte Kanal = 1; Kanal <= 8; Kanal++)
+            for (Byte Kanal = 1; Kanal <= EMAMKonfigData.AnzahlKanäle; Kanal++)
             {
                 ret = this.WriteKanaleinstellungen(BusAdr, Kanal);
                 if (ret != eStatus.ok)
@@ -270,7 +270,7 @@ namespace Geräte_SW
 
             // Auftrag_PNET
             Auftrag_PNET Auftrag1 = new Auftrag_PNET(BusAdr, SWNoKanalAktiv, cOffs_KanalAktiv, 1, eRW.LießSW);
-            Auftrag_PNET Auftrag2 = new Auftrag_PNET(BusAdr, SWNoKanalName, cOffs_KanalName, 40, eRW.LießSW);
+            Auftrag_PNET Auftrag2 = new Auftrag_PNET(BusAdr, SWNoKanalName, cOffs_KanalName, PNETEMAM.LängeKanalnamen, eRW.LießSW);
             Auftrag_PNET Auftrag3 = new Auftrag_PNET(BusAdr, SWNoKanalEinheit, cOffs_KanalEinheit, 10, eRW.LießSW);
             Auftrag_PNET Auftrag4 = new Auftrag_PNET(BusAdr, SWNoKanalMultiplikator, cOffs_KanalMultiplikator, 4, eRW.LießSW);
             Auftrag_PNET Auftrag5 = new Auftrag_PNET(BusAdr, SWNoKanalSummand, cOffs_KanalSummand, 4, eRW.LießSW);
@@ -344,7 +344,7 @@ namespace Geräte_SW
             eStatus ret = this.ReadAllgemeineEinstellungen(BusAdr, ref K);
             if (ret != eStatus.ok)
                 return ret;
-            for (Byte Kanal = 1; Kanal <= 8; Kanal++)
+            for (Byte Kanal = 1; Kanal <= EMAMKonfigData.AnzahlKanäle; Kanal++)
             {
                 ret = this.ReadKanaleinstellungen(BusAdr, Kanal, ref K.EMAMAllKanalData[Kanal - 1]);
                 if (ret != eStatus.ok)

@@ -35,17 +35,17 @@ namespace Geräte_SW
             this.AktGI = AktGI;
             this.KonfData = KonfData;
             // Initialisierung der Aufträge
-            A_DateTimeUTC = new Auftrag_PNET(0, 7, 0, 4, eRW.Read);
+            A_DateTimeUTC = new Auftrag_PNET(0, cSWNo_DateTime, cOffs_DateTime, 4, eRW.Read);
             A_DateTimeUTC.Obj = "DateTime";
-            A_AktKanalInfo = new Auftrag_PNET(0, 16, 0, 24, eRW.Read);
+            A_AktKanalInfo = new Auftrag_PNET(0, cSWNo_Kanal1Info, cOffs_Kanal1Info, 24, eRW.Read);
             A_AktKanalInfo.Obj = "AktKanalInfo";
-            A_MonitorKanalData = new Auftrag_PNET[8];
-            for (int i = 0; i < 8; i++)
+            A_MonitorKanalData = new Auftrag_PNET[EMAMKonfigData.AnzahlKanäle];
+            for (int i = 0; i < EMAMKonfigData.AnzahlKanäle; i++)
             {
                 // Channel jobs for i = 0..7 use SwNo 0x10, 0x20 ... 0x80, matching
                 // AddKanalInfoAuftrag for channel i + 1.
-                ushort SwNo = (ushort)(16 * i + 16);
-                A_MonitorKanalData[i] = new Auftrag_PNET(0, SwNo, 0, 24, eRW.Read);
+                ushort SwNo = (ushort)(cSWNo_Kanal1Info + 16 * i);
+                A_MonitorKanalData[i] = new Auftrag_PNET(0, SwNo, cOffs_Kanal1Info, 24, eRW.Read);
                 A_MonitorKanalData[i].Obj = "MonitorKanalData " + i.ToString();
             }
 
@@ -75,7 +75,7 @@ namespace Geräte_SW
             }
             if (A_DateTimeUTC.Status == eStatus.FertigOhneFehler)
             {
-                UInt32 Time1980 = (UInt32)A_DateTimeUTC.rUInt32(0);
+                UInt32 Time1980 = A_DateTimeUTC.rUInt32(0);
                 DateTimeUTC = swtools.Time1980ToTime(Time1980);
                 return true;
             }
@@ -146,7 +146,7 @@ namespace Geräte_SW
                 // it.
                 bool WertGültig = false;
                 KI.Wert = CheckSingleWert(AP.rSingle(2), ref WertGültig);
-                UInt32 Time1980 = (UInt32)AP.rUInt32(6);
+                UInt32 Time1980 = AP.rUInt32(6);
                 KI.ZeitStempelUTC = swtools.Time1980ToTime(Time1980);
                 // Record layout of the 24 bytes: int16 at 0, float at 2, time at 6, floats at 10,
                 // 14 and 18, status byte at 22, input type at 23.
@@ -193,7 +193,7 @@ namespace Geräte_SW
                 {
                     GetKanalInfoFromAuftrag(A_MonitorKanalData[i], ref AllKI[i]);
                     Status = A_MonitorKanalData[i].Status;
-                    AddKanalInfoAuftrag(AktGI.BusAdr, ref A_MonitorKanalData[i], (int)i + 1); // Neuer Bus-Auftrag
+                    AddKanalInfoAuftrag(AktGI.BusAdr, ref A_MonitorKanalData[i], i + 1); // Neuer Bus-Auftrag
                     if ((int)Status < 0)
                     {
                         return Status;
@@ -205,7 +205,7 @@ namespace Geräte_SW
         public eStatus WriteZeitDatum(byte BusAdr, System.DateTime UTCZeit)
         {
             // Runs synchronously with DoAuftrag, unlike the cyclic read jobs.
-            Auftrag_PNET A = new Auftrag_PNET(BusAdr, cSWNo_DateTime, 0, 4, eRW.Write);
+            Auftrag_PNET A = new Auftrag_PNET(BusAdr, cSWNo_DateTime, cOffs_DateTime, 4, eRW.Write);
             UInt32 t = swtools.TimeToTime1980(UTCZeit);
             A.wUInt32(t, 0);
             return CON.DoAuftrag(A);

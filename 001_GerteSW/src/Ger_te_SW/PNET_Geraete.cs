@@ -329,7 +329,7 @@ namespace Geräte_SW{
         public eStatus WriteGerätename(byte BusAdr, string Name){
             // This write always sends 40 characters from offset 0, while a name read fetches only
             // 25.
-            Auftrag_PNET A_Name = new Auftrag_PNET(BusAdr, cSWNo_Gerätename, 0, 40, eRW.eWrite);
+            Auftrag_PNET A_Name = new Auftrag_PNET(BusAdr, cSWNo_Gerätename, cOffs_Gerätename, 40, eRW.eWrite);
             A_Name.wString(Name, 0, 40);
             return CON.DoAuftrag(A_Name);
         }
