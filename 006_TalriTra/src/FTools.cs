@@ -414,7 +414,7 @@ namespace TalriTra
       L.Sort();
       // Deletes the oldest files first, relying on the ordinal sort of full names; the loop is
       // also capped at 500 passes.
-      for (uint N = 0; (L.Count > AnzahlConfigFiles) && (N < FTools.cGeräteKlassenBereich_TypNr_1000_9999); N++) //Abbruch wenn max Anzahl erreicht bzw max Anzahl Versuche
+      for (uint N = 0; (L.Count > AnzahlConfigFiles) && (N < 500); N++) //Abbruch wenn max Anzahl erreicht bzw max Anzahl Versuche
       {
         try
         {
@@ -776,13 +776,13 @@ namespace TalriTra
       byte DSid, GRid;
       ushort DPid;
       FTools.GetIDsFromSysID(SysId, out DSid, out GRid, out DPid);
-      return string.Format(string.Format(TalriTra_Res.SysIdStr, DSid, GRid, DPid));
+      return string.Format(TalriTra_Res.SysIdStr, DSid, GRid, DPid);
     }
 
     public static uint SetSysId(byte DSid, byte GRid, ushort DPid)
     {
       // E.g. DSid 1, GRid 2, DPid 3 gives 0x01020003.
-      return (uint)(((uint)DSid << 24) | ((uint)GRid << 16) | DPid);
+      return ((uint)DSid << 24) | ((uint)GRid << 16) | DPid;
     }
 
     /*Liste aller Status
