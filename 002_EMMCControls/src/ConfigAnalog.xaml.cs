@@ -294,11 +294,10 @@ namespace EMMC_Controls
             // would still be null then.
             if (!this.IsInitialized) return;
 
-            List<Control> DummyList = FindControlsWithError();
             // OK is enabled only when no control shows an error and something has been changed.
             // This handler runs on every command requery, so FindControlsWithError restyles the
             // controls each time.
-            e.CanExecute = (DummyList.Count == 0) && (ParameterGeändert == true);
+            e.CanExecute = (FindControlsWithError().Count == 0) && (ParameterGeändert == true);
         }
 
 

@@ -201,7 +201,7 @@ namespace EMMC_Controls
             double d2 = (double)tbThreshholdRed.Value;
             // Each check also updates the error style and tooltip of the control, so calling this
             // method always refreshes the visible error marks.
-            err = DoubleValidationRule.Check(((TextBox)tbThreshholdYellow).Text, d1, d2) != ValidationResult.ValidResult;
+            err = DoubleValidationRule.Check(tbThreshholdYellow.Text, d1, d2) != ValidationResult.ValidResult;
             FWTools.ShowControlInErrorStyle(tbThreshholdYellow, err, Colors.Pink, String.Format(ConfigAuslastungsSignalisierung_Res.ErrTxtGrenzwertUngültig, d1, d2));
             if (err)
             {
@@ -211,7 +211,7 @@ namespace EMMC_Controls
             // the error state of the other.
             d1 = (double)tbThreshholdYellow.Value;
             d2 = 999999;
-            err = DoubleValidationRule.Check(((TextBox)tbThreshholdRed).Text, d1, d2) != ValidationResult.ValidResult;
+            err = DoubleValidationRule.Check(tbThreshholdRed.Text, d1, d2) != ValidationResult.ValidResult;
             FWTools.ShowControlInErrorStyle(tbThreshholdRed, err, Colors.Pink, String.Format(ConfigAuslastungsSignalisierung_Res.ErrTxtGrenzwertUngültig, d1, d2));
             if (err)
             {
@@ -356,7 +356,7 @@ namespace EMMC_Controls
             try
             {
                 ComboBox Sndr = sender as ComboBox;
-                if (Sndr as ComboBox != this.cbChannelGreen)
+                if (Sndr != this.cbChannelGreen)
                 {//alle anderen Ausgangswahl-Comboboxen aktualisieren
                     // Each view is refreshed with ComboBoxToFilterItems set to its own combobox,
                     // so an output just picked elsewhere disappears from it. UpdateTarget then

@@ -146,19 +146,19 @@ namespace EMMC_Controls.MonitorAktuelleMesswerte
                 // resetting it to 0.
                 if (p[0].HasValue)
                 {
-                    this.PSoll1 = (double)p[0].Value;
+                    this.PSoll1 = p[0].Value;
                 }
                 if (p[1].HasValue)
                 {
-                    this.PSoll2 = (double)p[1].Value;
+                    this.PSoll2 = p[1].Value;
                 }
                 if (p[2].HasValue)
                 {
-                    this.PSoll3 = (double)p[2].Value;
+                    this.PSoll3 = p[2].Value;
                 }
                 if (p[3].HasValue)
                 {
-                    this.PSoll4 = (double)p[3].Value;
+                    this.PSoll4 = p[3].Value;
                 }
             }
 

@@ -49,44 +49,44 @@ namespace EMMC_Controls.MonitorAktuelleMesswerte
             bool Limited = false;
             if (Config.BasicSettings.Profile1Used) 
             {
-                if (ePSoll1.Value < (double)Config.Profiles[0].TargetDemandMin) { 
+                if (ePSoll1.Value < Config.Profiles[0].TargetDemandMin) { 
                     ePSoll1.Value = Config.Profiles[0].TargetDemandMin;
                     Limited = true;
                 }
-                if (ePSoll1.Value > (double)Config.Profiles[0].TargetDemandMax) { 
+                if (ePSoll1.Value > Config.Profiles[0].TargetDemandMax) { 
                     ePSoll1.Value = Config.Profiles[0].TargetDemandMax;
                     Limited = true; 
                 }
             }
             if(Config.BasicSettings.Profile2Used)
             {
-                if (ePSoll2.Value < (double)Config.Profiles[1].TargetDemandMin) {
+                if (ePSoll2.Value < Config.Profiles[1].TargetDemandMin) {
                     ePSoll2.Value = Config.Profiles[1].TargetDemandMin;
                     Limited = true; 
                 }
-                if (ePSoll2.Value > (double)Config.Profiles[1].TargetDemandMax) {
+                if (ePSoll2.Value > Config.Profiles[1].TargetDemandMax) {
                     ePSoll2.Value = Config.Profiles[1].TargetDemandMax;
                     Limited = true; 
                 }
             }
             if(Config.BasicSettings.Profile3Used)
             {
-                if (ePSoll3.Value < (double)Config.Profiles[2].TargetDemandMin) {
+                if (ePSoll3.Value < Config.Profiles[2].TargetDemandMin) {
                     ePSoll3.Value = Config.Profiles[2].TargetDemandMin;
                     Limited = true; 
                 }
-                if (ePSoll3.Value > (double)Config.Profiles[2].TargetDemandMax) {
+                if (ePSoll3.Value > Config.Profiles[2].TargetDemandMax) {
                     ePSoll3.Value = Config.Profiles[2].TargetDemandMax;
                     Limited = true; 
                 }
             }
             if(Config.BasicSettings.Profile4Used)
             {
-                if (ePSoll4.Value < (double)Config.Profiles[3].TargetDemandMin) {
+                if (ePSoll4.Value < Config.Profiles[3].TargetDemandMin) {
                     ePSoll4.Value = Config.Profiles[3].TargetDemandMin;
                     Limited = true; 
                 }
-                if (ePSoll4.Value > (double)Config.Profiles[3].TargetDemandMax) {
+                if (ePSoll4.Value > Config.Profiles[3].TargetDemandMax) {
                     ePSoll4.Value = Config.Profiles[3].TargetDemandMax;
                     Limited = true; 
                 }
@@ -181,7 +181,7 @@ namespace EMMC_Controls.MonitorAktuelleMesswerte
                 {
                     if (m_MinSollWerte[i].HasValue)
                     {
-                        m_AktuelleSollWerte[i] = (double)m_MinSollWerte[i].Value;
+                        m_AktuelleSollWerte[i] = m_MinSollWerte[i].Value;
                     }
                 }
                 status = this.RW.WriteAktuelleSollleistungen(m_AktuelleSollWerte);
