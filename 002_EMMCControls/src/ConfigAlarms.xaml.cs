@@ -180,7 +180,7 @@ namespace EMMC_Controls
 
             foreach (var AP in this.Alarmpaths)
             {
-                if (AP.OutputChannel_ID == 301 &&
+                if (AP.OutputChannel_ID == EMMC_SETTINGS.ID_Störmeldekontakt &&
                     AP.MsgType == AlarmPathMsgType.None)
                 {
                     StörmeldeAlarmpfad = AP;
@@ -918,17 +918,17 @@ namespace EMMC_Controls
         private void TextBoxLimit_GotFocus(object sender, EventArgs e)
         {
             var Alarm = this.dgAlarms.SelectedItem as ALARM_Notifyable;
-            var cb = sender as TextBox;
+            var tb = sender as TextBox;
 
             // Limits of binary sources cannot be edited, since 0.5 is set on source selection.
             if (Alarm.AlarmSource != null && Alarm.AlarmSource.Type == SWCOM.ValueType.Binary)
             {
-                cb.IsEnabled = false;
+                tb.IsEnabled = false;
                 return;
             }
-            else cb.IsEnabled = true;
+            else tb.IsEnabled = true;
 
-            cb.SelectAll();
+            tb.SelectAll();
         }
 
         private void OnDgcLimit_TextInput(object Sender, TextCompositionEventArgs e)

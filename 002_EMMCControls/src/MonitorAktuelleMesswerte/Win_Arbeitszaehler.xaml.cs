@@ -77,11 +77,11 @@ namespace EMMC_Controls.MonitorAktuelleMesswerte
         {
             if(!this.IsVisible)
                 return;
-            float data;
-            bool error;
-            // The returned value and error flag are discarded; the refreshed counters reach the
+            float Fortschritt;
+            bool Fertig;
+            // The returned Fortschritt and Fertig are discarded; the refreshed counters reach the
             // view only through MA_Counter, which MD holds and reads in UpdateData.
-            SWC.DoAuftrag(this.MA_Counter, out data, out error);
+            SWC.DoAuftrag(this.MA_Counter, out Fortschritt, out Fertig);
             this.MD.UpdateData();
         }
 
@@ -107,20 +107,20 @@ namespace EMMC_Controls.MonitorAktuelleMesswerte
         {
             if (!PasswordCheck.CheckPasswort(WinArbeitszaehler_Res.ResetCounter_PasswortTitle, string.Empty, this.SWC, this.GR, true, 70, 75))
                 return;
-            ListAuswahl mA_AnsteuerungList = new ListAuswahl(WinArbeitszaehler_Res.HeaderZählerReset, WinArbeitszaehler_Res.LabelZählerReset, null, WinArbeitszaehler_Res.BtnTextZurücksetzen);
+            ListAuswahl ResetAuswahl = new ListAuswahl(WinArbeitszaehler_Res.HeaderZählerReset, WinArbeitszaehler_Res.LabelZählerReset, null, WinArbeitszaehler_Res.BtnTextZurücksetzen);
             List<ZählerResetEntry> data = new List<ZählerResetEntry>();
-            // Entry 85 is the preselected default and, as the success branch shows, stands for
-            // resetting all counters; 129 to 134 reset single counters.
-            ZählerResetEntry def = new ZählerResetEntry(85);
+            // Entry Gesamt is the preselected default and, as the success branch shows, stands for
+            // resetting all counters; Eingang1 to Blindarbeit reset single counters.
+            ZählerResetEntry def = new ZählerResetEntry((byte)IPR_Response.Zählertyp.Gesamt);
             data.Add(def);
-            data.Add(new ZählerResetEntry(129));
-            data.Add(new ZählerResetEntry(130));
-            data.Add(new ZählerResetEntry(131));
-            data.Add(new ZählerResetEntry(132));
-            data.Add(new ZählerResetEntry(133));
-            data.Add(new ZählerResetEntry(134));
+            data.Add(new ZählerResetEntry((byte)IPR_Response.Zählertyp.Eingang1));
+            data.Add(new ZählerResetEntry((byte)IPR_Response.Zählertyp.Eingang2));
+            data.Add(new ZählerResetEntry((byte)IPR_Response.Zählertyp.Eingang3));
+            data.Add(new ZählerResetEntry((byte)IPR_Response.Zählertyp.Wirkarbeit_Summe));
+            data.Add(new ZählerResetEntry((byte)IPR_Response.Zählertyp.Wirkarbeit_Rück));
+            data.Add(new ZählerResetEntry((byte)IPR_Response.Zählertyp.Blindarbeit));
             object erg;
-            if (!mA_AnsteuerungList.ShowModal(data, def, out erg))
+            if (!ResetAuswahl.ShowModal(data, def, out erg))
                 return;
             // A confirmed dialog can still return no selection, so nothing is reset then.
             if (erg == null)
@@ -134,7 +134,7 @@ namespace EMMC_Controls.MonitorAktuelleMesswerte
             // status is shown in the error message.
             if (status >= AuftragsStatus.OK_solange_vorrat || status >= AuftragsStatus.OK)
             {
-                if (sel.ResetValue == 85)
+                if (sel.ResetValue == (byte)IPR_Response.Zählertyp.Gesamt)
                 {
                     MessageBox.Show(WinArbeitszaehler_Res.StatusTextResetAlleArbeitszählerOK, WinArbeitszaehler_Res.MsgHeader_Info, MessageBoxButton.OK, MessageBoxImage.Information);
                 }

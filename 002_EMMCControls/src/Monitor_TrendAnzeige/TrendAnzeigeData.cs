@@ -50,7 +50,7 @@ namespace EMMC_Controls.Monitor_TrendAnzeige
         private CurveReadState RS;
         private DateTime LastUpdateTime = DateTime.Now;
         /// <summary>
-        /// Points per interval. UpdateData uses the literal 450 for the same count.
+        /// Points per interval. UpdateData divides by it to space the curve points.
         /// </summary>
         private const int MaxPoints = 450;
 
@@ -80,7 +80,7 @@ namespace EMMC_Controls.Monitor_TrendAnzeige
                 // One curve point falls due every MeasuringPeriod / 450 seconds. This waits 10%
                 // longer than that plus 15 s. Example: period 900 → 2 * 1.1 + 15 = 17.2 s. Without
                 // input 4 as a time-pulse input, the limit stays at 15 s.
-                maxReadTime = (inputdef.MeasuringPeriod / 450.0) * 1.1 + 15.0;
+                maxReadTime = (inputdef.MeasuringPeriod / (double)MaxPoints) * 1.1 + 15.0;
             }
             Updated = false;
             // LastUpdateTime only advances on a completed curve read, on job creation or here. So
@@ -206,7 +206,7 @@ namespace EMMC_Controls.Monitor_TrendAnzeige
                             // This spreads 450 points evenly over the interval. Example: 900 s → 2
                             // s per point, so point 3 lies 6 s after the start. The x value is
                             // that second count times 1,000,000.
-                            double step = this.Intervalldauer / 450.0;
+                            double step = this.Intervalldauer / (double)MaxPoints;
                             double lastValue = 0.0;
                             int startPos = this.OldPos + 1;
                             for (int i = startPos; i <= this.AktPos; i++)
