@@ -431,8 +431,8 @@ namespace EMMC_Controls.Monitor_Historie
 
 			MWSEntry ME_LastPspitz = null, ME_LastPSoll = null, ME_LastProfil = null;
 
-			DateTime TmojMin = TminUTC.ToLocalTime();
-			DateTime TmojMax = TmaxUTC.ToLocalTime();
+			DateTime TminLocal = TminUTC.ToLocalTime();
+			DateTime TmaxLocal = TmaxUTC.ToLocalTime();
 
 			foreach (MWSEntry ME in MEs.Values)
 			{
@@ -463,7 +463,7 @@ namespace EMMC_Controls.Monitor_Historie
 						// Only points inside the requested window count for the maximum, with the
 						// lower bound exclusive and the upper inclusive; points from the five-day
 						// margin are drawn but ignored.
-						if (T > TmojMin && T <= TmojMax)
+						if (T > TminLocal && T <= TmaxLocal)
 						{
 							if ((PMax == null) || (ME.Value > PMax.Value))
 							{
@@ -472,24 +472,24 @@ namespace EMMC_Controls.Monitor_Historie
 						}
 						break;
 					case 102: //Psoll
-						if (T < TmojMax)
+						if (T < TmaxLocal)
 							ME_LastPSoll = ME;
 						C_Psoll.AddPoint(new CurvePoint(T, ME.Value, Valid, ME));
 						break;
 					case 103: //Profil
 						{
-							if (T < TmojMax)
+							if (T < TmaxLocal)
 								ME_LastProfil = ME;
 							// The profile index is shifted by one so profile 0 plots at 1 on the
 							// profile axis, whose range 0.9 to 4.1 covers the four profiles as 1
 							// to 4.
 							ME.Offset = 1;
-							double Y_Ofs = ME.Offset.HasValue ? (double)ME.Offset.Value : 0;
+							double Y_Ofs = ME.Offset.HasValue ? ME.Offset.Value : 0;
 							C_Profil.AddPoint(new CurvePoint(T, ME.Value + Y_Ofs, Valid, ME));
 							break;
 						}
 					case 104: //Pkum für Anzeige Spitzenlastkurvet
-						if (T < TmojMax)
+						if (T < TmaxLocal)
 							ME_LastPspitz = ME;
 						C_Pspitz.AddPoint(new CurvePoint(T, ME.Value, Valid, ME));
 						break;
@@ -579,7 +579,7 @@ namespace EMMC_Controls.Monitor_Historie
 						break;
 					case 113: //Tagesprofil
 						ME.Offset = 1;
-						double Y_Ofs = ME.Offset.HasValue ? (double)ME.Offset.Value : 0;
+						double Y_Ofs = ME.Offset.HasValue ? ME.Offset.Value : 0;
 						CP = new CurvePoint(T.Date, ME.Value + Y_Ofs, false);
 						C_Profil.AddPoint(CP);
 						CP = new CurvePoint(T.Date.AddSeconds(24 * 3600 - 1), ME.Value + Y_Ofs, (ME.Status == 0) ? true : false, ME);
@@ -606,18 +606,17 @@ namespace EMMC_Controls.Monitor_Historie
 			foreach (MWSEntry ME in MEs.Values)
 			{
 				DateTime T = ME.Key.TimeStamp.ToLocalTime();
-				DateTime T_Tmp = T;
-				// For a timestamp in March, Start_Tmp lies in April, so Start_LastOfMonth is 1
-				// April minus one second, i.e. 31 March 23:59:59, and Start_NextMonth is 1 March
+				// For a timestamp in March, Start_Tmp lies in April, so MonthEnd is 1
+				// April minus one second, i.e. 31 March 23:59:59, and MonthStart is 1 March
 				// 00:00.
-				DateTime Start_Tmp = T_Tmp.AddMonths(1);
-				DateTime Start_LastOfMonth = new DateTime(Start_Tmp.Year, Start_Tmp.Month, 1).Subtract(new TimeSpan(0, 0, 1));
-				DateTime Start_NextMonth = new DateTime(T_Tmp.Year, T_Tmp.Month, 1);
+				DateTime Start_Tmp = T.AddMonths(1);
+				DateTime MonthEnd = new DateTime(Start_Tmp.Year, Start_Tmp.Month, 1).Subtract(new TimeSpan(0, 0, 1));
+				DateTime MonthStart = new DateTime(T.Year, T.Month, 1);
 				switch (ME.Key.ID)
 				{
 					case 121: // Monatsmaximum Pkum
-						C_Pkum.AddPoint(new CurvePoint(Start_NextMonth, ME.Value, false)); //jeden Monat Anfang 0 Uhr
-						C_Pkum.AddPoint(new CurvePoint(Start_LastOfMonth, ME.Value, (ME.Status == 0) ? true : false, ME));
+						C_Pkum.AddPoint(new CurvePoint(MonthStart, ME.Value, false)); //jeden Monat Anfang 0 Uhr
+						C_Pkum.AddPoint(new CurvePoint(MonthEnd, ME.Value, (ME.Status == 0) ? true : false, ME));
 						// T is local time but is compared with UTC bounds, so the window test can
 						// be offset by the local UTC difference.
 						if ((T > TminUTC) && (T <= TmaxUTC))
@@ -629,14 +628,14 @@ namespace EMMC_Controls.Monitor_Historie
 						}
 						break;
 					case 122: //Monatsmaximum Psoll
-						C_Psoll.AddPoint(new CurvePoint(Start_NextMonth, ME.Value, false));
-						C_Psoll.AddPoint(new CurvePoint(Start_LastOfMonth, ME.Value, (ME.Status == 0) ? true : false, ME));
+						C_Psoll.AddPoint(new CurvePoint(MonthStart, ME.Value, false));
+						C_Psoll.AddPoint(new CurvePoint(MonthEnd, ME.Value, (ME.Status == 0) ? true : false, ME));
 						break;
 					case 123: //Monatsprofil
 						ME.Offset = 1;
-						double Y_Ofs = ME.Offset.HasValue ? (double)ME.Offset.Value : 0;
-						C_Profil.AddPoint(new CurvePoint(Start_NextMonth, ME.Value + Y_Ofs, false));
-						C_Profil.AddPoint(new CurvePoint(Start_LastOfMonth, ME.Value + Y_Ofs, (ME.Status == 0) ? true : false, ME));
+						double Y_Ofs = ME.Offset.HasValue ? ME.Offset.Value : 0;
+						C_Profil.AddPoint(new CurvePoint(MonthStart, ME.Value + Y_Ofs, false));
+						C_Profil.AddPoint(new CurvePoint(MonthEnd, ME.Value + Y_Ofs, (ME.Status == 0) ? true : false, ME));
 						break;
 				}
 			}
@@ -725,63 +724,63 @@ namespace EMMC_Controls.Monitor_Historie
 				if ((MWS_Status >= AuftragsStatus.OK) || (MWS_Status < 0))
 				{
 					MWS_Timer.Stop();
-					SortedDictionary<MWSKey, MWSEntry> ME = null;
-					UInt16 IDPkum, IDP;
+					SortedDictionary<MWSKey, MWSEntry> MEs = null;
+					UInt16 IDPsoll, IDProfil;
 					switch (MWSType)
 					{
 						case EMMC_Controls.Monitor_Historie.MWSType.Power:
-							ME = GetCurve_Power(NewTminUTC, NewTmaxUTC);
-							IDPkum = 102;
-							IDP = 103;
+							MEs = GetCurve_Power(NewTminUTC, NewTmaxUTC);
+							IDPsoll = 102;
+							IDProfil = 103;
 							break;
 						case EMMC_Controls.Monitor_Historie.MWSType.Power_Day:
-							ME = GetCurve_Power_Day(NewTminUTC, NewTmaxUTC);
-							IDPkum = 112;
-							IDP = 113;
+							MEs = GetCurve_Power_Day(NewTminUTC, NewTmaxUTC);
+							IDPsoll = 112;
+							IDProfil = 113;
 							break;
 						case EMMC_Controls.Monitor_Historie.MWSType.Power_Month:
-							ME = GetCurve_Power_Month(NewTminUTC, NewTmaxUTC);
-							IDPkum = 122;
-							IDP = 123;
+							MEs = GetCurve_Power_Month(NewTminUTC, NewTmaxUTC);
+							IDPsoll = 122;
+							IDProfil = 123;
 							break;
 						default:
 							return;
 					}
 					// A failed fetch leaves the progress bar visible and the header unchanged.
-					if (ME == null)
+					if (MEs == null)
 						return;
 
 
 					if (PMax != null)
 					{
-						double PAtTime = 0.0;
-						int EA = -1;
+						double PsollAtTime = 0.0;
+						int ProfilAtTime = -1;
 						if (MWSType == EMMC_Controls.Monitor_Historie.MWSType.Power)
 						{
-							PAtTime = GetValueAtTime(PMax.Key.TimeStamp, IDPkum, ME);
+							PsollAtTime = GetValueAtTime(PMax.Key.TimeStamp, IDPsoll, MEs);
 							// The profile value is stored zero-based, so one is added to show it
 							// as 1 to 4; when no profile entry is found the -1 becomes 0.
-							EA = (int)GetValueAtTime(PMax.Key.TimeStamp, IDP, ME) + 1;
+							ProfilAtTime = (int)GetValueAtTime(PMax.Key.TimeStamp, IDProfil, MEs) + 1;
 						}
 						else
 						{
-							PAtTime = GetValueAtTime_Exact(PMax.Key.TimeStamp, IDPkum, ME);
-							EA = (int)GetValueAtTime_Exact(PMax.Key.TimeStamp, IDP, ME) + 1;
+							PsollAtTime = GetValueAtTime_Exact(PMax.Key.TimeStamp, IDPsoll, MEs);
+							ProfilAtTime = (int)GetValueAtTime_Exact(PMax.Key.TimeStamp, IDProfil, MEs) + 1;
 						}
 
 						switch (MWSType)
 						{
 							case EMMC_Controls.Monitor_Historie.MWSType.Power:
 								Diag.Header = String.Format(Monitor_Historie_Res.DiagHeaderLeistungskuve, Diag.XAxis.Tmin, Diag.XAxis.Tmax,
-															  PMax.Value, Config.BasicSettings.UnitPower, PMax.Key.TimeStamp.ToLocalTime(), PAtTime, EA);
+															  PMax.Value, Config.BasicSettings.UnitPower, PMax.Key.TimeStamp.ToLocalTime(), PsollAtTime, ProfilAtTime);
 								break;
 							case EMMC_Controls.Monitor_Historie.MWSType.Power_Day:
 								Diag.Header = String.Format(Monitor_Historie_Res.DiagHeaderTagesmaxima, Diag.XAxis.Tmin, Diag.XAxis.Tmax, PMax.Value, Config.BasicSettings.UnitPower,
-															PMax.Key.TimeStamp.ToLocalTime(), PAtTime, EA);
+															PMax.Key.TimeStamp.ToLocalTime(), PsollAtTime, ProfilAtTime);
 								break;
 							case EMMC_Controls.Monitor_Historie.MWSType.Power_Month:
 								Diag.Header = String.Format(Monitor_Historie_Res.DiagHeaderMonatsmaxima, Diag.XAxis.Tmin, Diag.XAxis.Tmax, PMax.Value, Config.BasicSettings.UnitPower,
-															PMax.Key.TimeStamp.ToLocalTime(), PAtTime, EA);
+															PMax.Key.TimeStamp.ToLocalTime(), PsollAtTime, ProfilAtTime);
 								break;
 						}
 					}

@@ -230,7 +230,7 @@ namespace EMMC_Controls.Monitor_Historie
                   if (Curves.ContainsKey(Me.Key.ID))
                   {
                      Curve Curve = Curves[Me.Key.ID];
-                     SWITCHINGCHANNEL SwCh = (SWITCHINGCHANNEL)SWITCHINGCHANNEL.Find((ushort)(Me.Key.ID - 300), Config.SwitchingChannels);
+                     SWITCHINGCHANNEL SwCh = SWITCHINGCHANNEL.Find((ushort)(Me.Key.ID - 300), Config.SwitchingChannels);
                      double Value;
                      // Generator channels are inverted: values of 0.5 or more become 0, all others
                      // become 1.
@@ -240,7 +240,7 @@ namespace EMMC_Controls.Monitor_Historie
                         Value = Me.Value;
                      // Statuses 0, 2 and 3 are true, and 1 and unknown ones are false. Status 200,
                      // set in AddLastMEWithDateTimeNow, is also treated as true.
-                     bool Range2 = Me.Status switch
+                     bool Valid = Me.Status switch
                                     {
                                        0 => true, // Unverändert
                                        1 => false, // Fehler
@@ -250,7 +250,7 @@ namespace EMMC_Controls.Monitor_Historie
                                     };
                      // Stored timestamps are UTC, so they are converted to local time for the
                      // axis.
-                     Curve.AddPoint(new CurvePoint(Me.Key.TimeStamp.ToLocalTime(), Value, Range2 || Me.Status == 200, Me));
+                     Curve.AddPoint(new CurvePoint(Me.Key.TimeStamp.ToLocalTime(), Value, Valid || Me.Status == 200, Me));
                   }
                }
             }
