@@ -164,13 +164,13 @@ namespace EMMC_Controls
             {
                 // An empty or blank port counts as valid. Any other text must parse as an int from
                 // 1 to 65535. For example, "25" passes, while "0", "65536" and "abc" fail.
-                bool setTooltip = (tbPort.Text == null || tbPort.Text.Trim().Length == 0);
-                if (!setTooltip)
+                bool PortGültig = (tbPort.Text == null || tbPort.Text.Trim().Length == 0);
+                if (!PortGültig)
                 {
                     int parsed;
-                    setTooltip = int.TryParse(tbPort.Text, out parsed) && parsed > 0 && parsed <= 65535;
+                    PortGültig = int.TryParse(tbPort.Text, out parsed) && parsed > 0 && parsed <= 65535;
                 }
-                err = !setTooltip;
+                err = !PortGültig;
                 FWTools.ShowControlInErrorStyle(
                       tbPort
                     , err

@@ -120,9 +120,9 @@ namespace EMMC_Controls {
 
             // Lesen
             float Fortschritt;
-            bool Restart;
-            // Fortschritt and Restart come back from the call but are not used here.
-            SWC.DoAufträge(MAs, out Fortschritt, out Restart);
+            bool Fertig;
+            // Fortschritt and Fertig come back from the call but are not used here.
+            SWC.DoAufträge(MAs, out Fortschritt, out Fertig);
 
             // Messwerte anzeigen
             MD.UpdateData();
