@@ -209,7 +209,7 @@ namespace EMPQ_Control
             AnalogOutputType AusgangsTyp = (cbOutputType.SelectedItem as AnalogOutputTypeEntry).OutputType;
             DoubleTextBox MinTextBox = this.FindName("tbSourceValueForOutputMin" + Ausgang.ToString()) as DoubleTextBox;
             DoubleTextBox MaxTextBox = this.FindName("tbSourceValueForOutputMax" + Ausgang.ToString()) as DoubleTextBox;
-            bool MinimumMuchGreaterThanMaximum = false;
+            bool MinMaxEqual = false;
             bool MinOutOfRange = false;
             bool MaxOutOfRange = false;
             // Both bounds are inclusive. With Analog_Min 0 and Analog_Max 500, the value 500 is
@@ -234,30 +234,30 @@ namespace EMPQ_Control
             if (MaxOutOfRange)
                 ErrCtrl.Add(MaxTextBox);
             // Min und Max gleich
-            MinimumMuchGreaterThanMaximum = System.Math.Abs((MaxTextBox.Value - MinTextBox.Value).Value) < 1E-9 && AusgangsTyp != AnalogOutputType.Deactivated;
+            MinMaxEqual = System.Math.Abs((MaxTextBox.Value - MinTextBox.Value).Value) < 1E-9 && AusgangsTyp != AnalogOutputType.Deactivated;
             // Equal means the values differ by less than 1E-9, and this only counts when the
             // output type is not Deactivated. For example, 5.0 and 5.0000000001 differ by 1E-10
             // and are flagged. The equality styling runs only when no range error was found, so it
             // does not overwrite the range message.
             if (!MinOutOfRange)
                 FWTools.ShowControlInErrorStyle(MinTextBox,
-                    MinimumMuchGreaterThanMaximum,
+                    MinMaxEqual,
                     Colors.Pink,
                     ConfigAnalog_Res.ErrMinMaxEqual,
                     Colors.White,
                     null);
             // A box can be added twice, once for range and once for equality; callers only check
             // whether the list is empty.
-            if (MinimumMuchGreaterThanMaximum)
+            if (MinMaxEqual)
                 ErrCtrl.Add(MinTextBox);
             if (!MaxOutOfRange)
                 FWTools.ShowControlInErrorStyle(MaxTextBox,
-                    MinimumMuchGreaterThanMaximum,
+                    MinMaxEqual,
                     Colors.Pink,
                     ConfigAnalog_Res.ErrMinMaxEqual,
                     Colors.White,
                     null);
-            if (MinimumMuchGreaterThanMaximum)
+            if (MinMaxEqual)
                 ErrCtrl.Add(MaxTextBox);
             return ErrCtrl.ControlsWithErrors;
         }

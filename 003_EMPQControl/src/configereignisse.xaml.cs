@@ -253,7 +253,7 @@ namespace EMPQ_Control
                             // The hysteresis may not be negative or larger than the absolute value
                             // of the limit. Example: with a limit of -10 the hysteresis may lie
                             // between 0 and 10.
-                            Fehler = (dbLimitExceeding_Hysteresis.Value < 0 || dbLimitExceeding_Hysteresis.Value > Math.Abs((double) dbLimitExceeding_Limit.Value.Value));
+                            Fehler = (dbLimitExceeding_Hysteresis.Value < 0 || dbLimitExceeding_Hysteresis.Value > Math.Abs(dbLimitExceeding_Limit.Value.Value));
                             FWTools.ShowControlInErrorStyle(dbLimitExceeding_Hysteresis, Fehler, System.Windows.Media.Colors.Pink, String.Format(ConfigEreignisse_Res.HystereseGrößerLimit, dbLimitExceeding_Limit.Value, GME.Einheit), System.Windows.Media.Colors.White);
                             if (Fehler) FecwE.Add(dbLimitExceeding_Hysteresis);
                         }
@@ -542,14 +542,14 @@ namespace EMPQ_Control
                 foreach (EventControlledAction_Notifyable ECA in ListWithAnalysis)
                 {
                     int idx = dgEventControlledActions.Items.IndexOf(ECA);
-                    Action_Notifyable Action1 = Action_Notifyable.Find(ECA.Action1_ID, Actions);
-                    Boolean ShowError = Action1.Type == ActionType.ACT_AQUIREANALYSIS_EN50160 || Action1.Type == ActionType.ACT_AQUIREANALYSIS_IEC61000_2_2;
+                    Action_Notifyable SlotAction = Action_Notifyable.Find(ECA.Action1_ID, Actions);
+                    Boolean ShowError = SlotAction.Type == ActionType.ACT_AQUIREANALYSIS_EN50160 || SlotAction.Type == ActionType.ACT_AQUIREANALYSIS_IEC61000_2_2;
                     FWTools.ShowDGCellInErrorStyle(dgEventControlledActions, 1, idx, ShowError, System.Windows.Media.Colors.Pink, ConfigEreignisse_Res.NurEineAnalyseZulässig, System.Windows.Media.Colors.White);
-                    Action1 = Action_Notifyable.Find(ECA.Action2_ID, Actions);
-                    ShowError = Action1.Type == ActionType.ACT_AQUIREANALYSIS_EN50160 || Action1.Type == ActionType.ACT_AQUIREANALYSIS_IEC61000_2_2;
+                    SlotAction = Action_Notifyable.Find(ECA.Action2_ID, Actions);
+                    ShowError = SlotAction.Type == ActionType.ACT_AQUIREANALYSIS_EN50160 || SlotAction.Type == ActionType.ACT_AQUIREANALYSIS_IEC61000_2_2;
                     FWTools.ShowDGCellInErrorStyle(dgEventControlledActions, 2, idx, ShowError, System.Windows.Media.Colors.Pink, ConfigEreignisse_Res.NurEineAnalyseZulässig, System.Windows.Media.Colors.White);
-                    Action1 = Action_Notifyable.Find(ECA.Action3_ID, Actions);
-                    ShowError = Action1.Type == ActionType.ACT_AQUIREANALYSIS_EN50160 || Action1.Type == ActionType.ACT_AQUIREANALYSIS_IEC61000_2_2;
+                    SlotAction = Action_Notifyable.Find(ECA.Action3_ID, Actions);
+                    ShowError = SlotAction.Type == ActionType.ACT_AQUIREANALYSIS_EN50160 || SlotAction.Type == ActionType.ACT_AQUIREANALYSIS_IEC61000_2_2;
                     FWTools.ShowDGCellInErrorStyle(dgEventControlledActions, 3, idx, ShowError, System.Windows.Media.Colors.Pink, ConfigEreignisse_Res.NurEineAnalyseZulässig, System.Windows.Media.Colors.White);
                 }
             }

@@ -18,7 +18,7 @@ namespace EMPQ_Control.Monitor
             // check further down reads DateTime.Now again instead of this value.
             Jetzt = DateTime.Now;
             float f_dummy;
-            bool b_dummy;
+            bool Fertig;
             Exception ex = null;
 
             //
@@ -45,8 +45,8 @@ namespace EMPQ_Control.Monitor
             // wins, so labels, units and offsets match the data it actually delivers. A request
             // counts as successful only when it returns no exception and its out flag is true;
             // every request below uses this same pair of checks.
-            ex = SWC.DoAuftrag(SA_THDAquireMode, out f_dummy, out b_dummy);
-            if ((ex == null) && b_dummy)
+            ex = SWC.DoAuftrag(SA_THDAquireMode, out f_dummy, out Fertig);
+            if ((ex == null) && Fertig)
             {
                 // The first byte of the reply is cast straight to the enum. A byte that matches
                 // none of the three cases below leaves the THD labels and units unchanged.
@@ -118,10 +118,10 @@ namespace EMPQ_Control.Monitor
             //
             //Uhrzeit
             //
-            ex = SWC.DoAuftrag(SA_Uhrzeit, out f_dummy, out b_dummy);
+            ex = SWC.DoAuftrag(SA_Uhrzeit, out f_dummy, out Fertig);
             // The device time is a 32-bit count based on 1980, converted to local time for display
             // and for the drift check below.
-            if ((ex == null) && b_dummy)
+            if ((ex == null) && Fertig)
             {
                 Status_SA_EMPQ_Zeit = true;
                 EMPQ_Zeit = swtools.Time1980ToTime(SA_Uhrzeit.rUInt32(0)).ToLocalTime();
@@ -165,11 +165,11 @@ namespace EMPQ_Control.Monitor
             //
             //G-Tool-AuftragExtern Alarmflags
             //
-            ex = SWC.DoAuftrag(SA_Alarmflags, out f_dummy, out b_dummy);
+            ex = SWC.DoAuftrag(SA_Alarmflags, out f_dummy, out Fertig);
             // The alarm flags are read after the drift check on purpose. A time server fault found
             // here overrides the yellow drift warning set just above, and reversing the order
             // would let the drift check overwrite it.
-            if ((ex == null) && b_dummy)
+            if ((ex == null) && Fertig)
             {
                 Status_SA_Alarmflags = true;
                 // Byte 1 of the alarm reply is the time server fault. Any non-zero value counts as
@@ -209,11 +209,11 @@ namespace EMPQ_Control.Monitor
                 //
                 //G-Tool-AuftragExtern Ueff
                 //
-                ex = SWC.DoAuftrag(SA_Ueff, out f_dummy, out b_dummy);
+                ex = SWC.DoAuftrag(SA_Ueff, out f_dummy, out Fertig);
                 // This must run before the THD request. In Absolute mode the THD values are scaled
                 // by these RMS voltages and the current values read below. Reading THD first would
                 // scale it with the values from the previous refresh.
-                if ((ex == null) && b_dummy)
+                if ((ex == null) && Fertig)
                 {
                     Status_SA_Ueff = true;
 
@@ -235,9 +235,9 @@ namespace EMPQ_Control.Monitor
                 //
                 //G-Tool-AuftragExtern Ieff
                 //
-                ex = SWC.DoAuftrag(SA_Ieff, out f_dummy, out b_dummy);
+                ex = SWC.DoAuftrag(SA_Ieff, out f_dummy, out Fertig);
                 // Currents are stored as four consecutive floats: L1, L2, L3 and then neutral.
-                if ((ex == null) && b_dummy)
+                if ((ex == null) && Fertig)
                 {
                     Status_SA_Ieff = true;
 
@@ -255,8 +255,8 @@ namespace EMPQ_Control.Monitor
                 //
                 //G-Tool-AuftragExtern Asymetrie 
                 //
-                ex = SWC.DoAuftrag(SA_Asymetrie, out f_dummy, out b_dummy);
-                if ((ex == null) && b_dummy)
+                ex = SWC.DoAuftrag(SA_Asymetrie, out f_dummy, out Fertig);
+                if ((ex == null) && Fertig)
                 {
                     Status_SA_Asymetrie = true;
 
@@ -275,12 +275,12 @@ namespace EMPQ_Control.Monitor
                 //
                 // G-Tool-AuftragExtern UI
                 //
-                ex = SWC.DoAuftrag(SA_UI_PEN, out f_dummy, out b_dummy);
+                ex = SWC.DoAuftrag(SA_UI_PEN, out f_dummy, out Fertig);
                 // SA_UI_PEN is requested several times in one refresh, and each request reads a
                 // different part of the reply. This first request takes the instantaneous values.
                 // The fields do not follow the order of the offsets: the differential current is
                 // at 0, the PE current at 8 and the N-PE voltage at 12.
-                if ((ex == null) && b_dummy)
+                if ((ex == null) && Fertig)
                 {
                     Status_SA_UI_PEN = true;
 
@@ -297,8 +297,8 @@ namespace EMPQ_Control.Monitor
                 //
                 // G-Tool-AuftragExtern THD_UI
                 //
-                ex = SWC.DoAuftrag(SA_THD_UI, out f_dummy, out b_dummy);
-                if ((ex == null) && b_dummy)
+                ex = SWC.DoAuftrag(SA_THD_UI, out f_dummy, out Fertig);
+                if ((ex == null) && Fertig)
                 {
                     Status_SA_THD_UI = true;
 
@@ -346,8 +346,8 @@ namespace EMPQ_Control.Monitor
                 //
                 // G-Tool-AuftragExtern Leistung
                 //
-                ex = SWC.DoAuftrag(SA_Leistung, out f_dummy, out b_dummy);
-                if ((ex == null) && b_dummy)
+                ex = SWC.DoAuftrag(SA_Leistung, out f_dummy, out Fertig);
+                if ((ex == null) && Fertig)
                 {
                     Status_SA_Leistung = true;
 
@@ -387,8 +387,8 @@ namespace EMPQ_Control.Monitor
                 //
                 // G-Tool-AuftragExtern_Leistung50Hz
                 //
-                ex = SWC.DoAuftrag(SA_Leistung50Hz, out f_dummy, out b_dummy);
-                if ((ex == null) && b_dummy)
+                ex = SWC.DoAuftrag(SA_Leistung50Hz, out f_dummy, out Fertig);
+                if ((ex == null) && Fertig)
                 {
                     Status_SA_Leistung50Hz = true;
         
@@ -439,8 +439,8 @@ namespace EMPQ_Control.Monitor
                     // Extreme values are only fetched while their panel is expanded, which keeps
                     // the number of requests per refresh down. While a panel is collapsed its
                     // fields keep the values from the last time it was open.
-                    ex = SWC.DoAuftrag(SA_Ieff_ExtremMin, out f_dummy, out b_dummy);
-                    if ((ex == null) && b_dummy)
+                    ex = SWC.DoAuftrag(SA_Ieff_ExtremMin, out f_dummy, out Fertig);
+                    if ((ex == null) && Fertig)
                     {
                         Status_SA_Ieff_ExtremMin = true;
 
@@ -460,8 +460,8 @@ namespace EMPQ_Control.Monitor
                     //
                     // G-Tool-AuftragExtern Ieff_ExtremMax
                     //
-                    ex = SWC.DoAuftrag(SA_Ieff_ExtremMax, out f_dummy, out b_dummy);
-                    if ((ex == null) && b_dummy)
+                    ex = SWC.DoAuftrag(SA_Ieff_ExtremMax, out f_dummy, out Fertig);
+                    if ((ex == null) && Fertig)
                     {
                         Status_SA_Ieff_ExtremMax = true;
 
@@ -477,8 +477,8 @@ namespace EMPQ_Control.Monitor
                 //
                 // G-Tool-AuftragExtern Flicker
                 //
-                ex = SWC.DoAuftrag(SA_Flicker, out f_dummy, out b_dummy);
-                if ((ex == null) && b_dummy)
+                ex = SWC.DoAuftrag(SA_Flicker, out f_dummy, out Fertig);
+                if ((ex == null) && Fertig)
                 {
                     Status_SA_Flicker = true;
 
@@ -499,8 +499,8 @@ namespace EMPQ_Control.Monitor
                 //
                 // G-Tool-AuftragExtern Ueff_Interv
                 //
-                ex = SWC.DoAuftrag(SA_Ueff_Interv, out f_dummy, out b_dummy);
-                if ((ex == null) && b_dummy)
+                ex = SWC.DoAuftrag(SA_Ueff_Interv, out f_dummy, out Fertig);
+                if ((ex == null) && Fertig)
                 {
                     Status_SA_Ueff_Interv = true;
 
@@ -529,8 +529,8 @@ namespace EMPQ_Control.Monitor
                 //
                 // G-Tool-AuftragExtern UI_PEN
                 //
-                ex = SWC.DoAuftrag(SA_UI_PEN, out f_dummy, out b_dummy);
-                if ((ex == null) && b_dummy)
+                ex = SWC.DoAuftrag(SA_UI_PEN, out f_dummy, out Fertig);
+                if ((ex == null) && Fertig)
                 {
                     Status_SA_UI_PEN = true;
 
@@ -550,8 +550,8 @@ namespace EMPQ_Control.Monitor
                 //
                 // G-Tool-AuftragExtern Asymetrie
                 //
-                ex = SWC.DoAuftrag(SA_Asymetrie, out f_dummy, out b_dummy);
-                if ((ex == null) && b_dummy)
+                ex = SWC.DoAuftrag(SA_Asymetrie, out f_dummy, out Fertig);
+                if ((ex == null) && Fertig)
                 {
                     Status_SA_Asymetrie = true;
 
@@ -569,8 +569,8 @@ namespace EMPQ_Control.Monitor
                 //
                 // G-Tool-AuftragExtern Ueff_ExtremMin
                 //
-                ex = SWC.DoAuftrag(SA_Ueff_ExtremMin, out f_dummy, out b_dummy);
-                if ((ex == null) && b_dummy)
+                ex = SWC.DoAuftrag(SA_Ueff_ExtremMin, out f_dummy, out Fertig);
+                if ((ex == null) && Fertig)
                 {
                     Status_SA_Ueff_ExtremMin = true;
 
@@ -603,8 +603,8 @@ namespace EMPQ_Control.Monitor
                 //
                 // G-Tool-AuftragExtern Asymetrie_UI_ExtremMin
                 //
-                ex = SWC.DoAuftrag(SA_Asymtrie_UI_ExtremMin, out f_dummy, out b_dummy);
-                if ((ex == null) && b_dummy)
+                ex = SWC.DoAuftrag(SA_Asymtrie_UI_ExtremMin, out f_dummy, out Fertig);
+                if ((ex == null) && Fertig)
                 {
                    Status_SA_Asymtrie_UI_ExtremMin = true;
 
@@ -622,8 +622,8 @@ namespace EMPQ_Control.Monitor
                 //
                 // G-Tool-AuftragExtern Ueff_ExtremMax
                 //
-                ex = SWC.DoAuftrag(SA_Ueff_ExtremMax, out f_dummy, out b_dummy);
-                if ((ex == null) && b_dummy)
+                ex = SWC.DoAuftrag(SA_Ueff_ExtremMax, out f_dummy, out Fertig);
+                if ((ex == null) && Fertig)
                 {
                     Status_SA_Ueff_ExtremMax = true;
 
@@ -648,8 +648,8 @@ namespace EMPQ_Control.Monitor
                 //
                 // G-Tool-AuftragExtern Asymetrie_UI_ExtremMax
                 //
-                ex = SWC.DoAuftrag(SA_Asymtrie_UI_ExtremMax, out f_dummy, out b_dummy);
-                if ((ex == null) && b_dummy)
+                ex = SWC.DoAuftrag(SA_Asymtrie_UI_ExtremMax, out f_dummy, out Fertig);
+                if ((ex == null) && Fertig)
                 {
                     Status_SA_Asymtrie_UI_ExtremMax = true;
 
@@ -667,8 +667,8 @@ namespace EMPQ_Control.Monitor
                 //
                 if (ExpSpannungPhN_IsExpanded)
                 {
-                    ex = SWC.DoAuftrag(SA_Leistung_Freq_Ableitstrom_ExtremMin, out f_dummy, out b_dummy);
-                    if ((ex == null) && b_dummy)
+                    ex = SWC.DoAuftrag(SA_Leistung_Freq_Ableitstrom_ExtremMin, out f_dummy, out Fertig);
+                    if ((ex == null) && Fertig)
                     {
                         Status_SA_Leistung_Freq_Ableitstrom_ExtremMin = true;
 
@@ -687,8 +687,8 @@ namespace EMPQ_Control.Monitor
                     //
                     // G-Tool-AuftragExtern Leistung_Freq_Ableitstrom_ExtremMax
                     //
-                    ex = SWC.DoAuftrag(SA_Leistung_Freq_Ableitstrom_ExtremMax, out f_dummy, out b_dummy);
-                    if ((ex == null) && b_dummy)
+                    ex = SWC.DoAuftrag(SA_Leistung_Freq_Ableitstrom_ExtremMax, out f_dummy, out Fertig);
+                    if ((ex == null) && Fertig)
                     {
                         Status_SA_Leistung_Freq_Ableitstrom_ExtremMax = true;
 
@@ -708,10 +708,10 @@ namespace EMPQ_Control.Monitor
                 if (ExpSpannungPhPh_IsExpanded)
                 {
                     // G-Tool-AuftragExtern Ueff_Interv
-                    ex = SWC.DoAuftrag(SA_Ueff_Interv, out f_dummy, out b_dummy);
+                    ex = SWC.DoAuftrag(SA_Ueff_Interv, out f_dummy, out Fertig);
                     // The same interval request as above is issued again. This time the
                     // line-to-line voltages at offsets 12 to 20 of each 28-byte block are read.
-                    if ((ex == null) && b_dummy)
+                    if ((ex == null) && Fertig)
                     {
                         Status_SA_Ueff_Interv = true;
 
@@ -736,8 +736,8 @@ namespace EMPQ_Control.Monitor
                     //
                     // G-Tool-AuftragExtern Ueff_ExtremMin
                     //
-                    ex = SWC.DoAuftrag(SA_Ueff_ExtremMin, out f_dummy, out b_dummy);
-                    if ((ex == null) && b_dummy)
+                    ex = SWC.DoAuftrag(SA_Ueff_ExtremMin, out f_dummy, out Fertig);
+                    if ((ex == null) && Fertig)
                     {
                         Status_SA_Ueff_ExtremMin = true;
 
@@ -766,8 +766,8 @@ namespace EMPQ_Control.Monitor
                     //
                     // G-Tool-AuftragExtern Ueff_ExtremMax
                     //
-                    ex = SWC.DoAuftrag(SA_Ueff_ExtremMax, out f_dummy, out b_dummy);
-                    if ((ex == null) && b_dummy)
+                    ex = SWC.DoAuftrag(SA_Ueff_ExtremMax, out f_dummy, out Fertig);
+                    if ((ex == null) && Fertig)
                     {
                         Status_SA_Ueff_ExtremMax = true;
 
@@ -795,8 +795,8 @@ namespace EMPQ_Control.Monitor
                 if (ExpTHDSpannung_IsExpanded)
                 {
                     // G-Tool-AuftragExtern THD_UI_IntervMittel
-                    ex = SWC.DoAuftrag(SA_THD_UI_IntervMittel, out f_dummy, out b_dummy);
-                    if ((ex == null) && b_dummy)
+                    ex = SWC.DoAuftrag(SA_THD_UI_IntervMittel, out f_dummy, out Fertig);
+                    if ((ex == null) && Fertig)
                     {
                         Status_SA_THD_UI_IntervMittel = true;
 
@@ -817,8 +817,8 @@ namespace EMPQ_Control.Monitor
 
 
                     // G-Tool-AuftragExtern THD_UI_IntervMax
-                    ex = SWC.DoAuftrag(SA_THD_UI_IntervMax, out f_dummy, out b_dummy);
-                    if ((ex == null) && b_dummy)
+                    ex = SWC.DoAuftrag(SA_THD_UI_IntervMax, out f_dummy, out Fertig);
+                    if ((ex == null) && Fertig)
                     {
                         Status_SA_THD_UI_IntervMax = true;
 
@@ -838,8 +838,8 @@ namespace EMPQ_Control.Monitor
                     //
                     // G-Tool-AuftragExtern THD-U_ExtremMin
                     //
-                    ex = SWC.DoAuftrag(SA_THD_U_ExtremMin, out f_dummy, out b_dummy);
-                    if ((ex == null) && b_dummy)
+                    ex = SWC.DoAuftrag(SA_THD_U_ExtremMin, out f_dummy, out Fertig);
+                    if ((ex == null) && Fertig)
                     {
                         Status_SA_THD_U_ExtremMin = true;
 
@@ -872,8 +872,8 @@ namespace EMPQ_Control.Monitor
                     //
                     // G-Tool-AuftragExtern THD-U_ExtremMax
                     //
-                    ex = SWC.DoAuftrag(SA_THD_U_ExtremMax, out f_dummy, out b_dummy);
-                    if ((ex == null) && b_dummy)
+                    ex = SWC.DoAuftrag(SA_THD_U_ExtremMax, out f_dummy, out Fertig);
+                    if ((ex == null) && Fertig)
                     {
                         Status_SA_THD_U_ExtremMax = true;
 
@@ -908,8 +908,8 @@ namespace EMPQ_Control.Monitor
                 if (ExpStrom_IsExpanded)
                 { 
                     // G-Tool-AuftragExtern Ieff_Interv
-                    ex = SWC.DoAuftrag(SA_Ieff_Interv, out f_dummy, out b_dummy);
-                    if ((ex == null) && b_dummy)
+                    ex = SWC.DoAuftrag(SA_Ieff_Interv, out f_dummy, out Fertig);
+                    if ((ex == null) && Fertig)
                     {
                         Status_SA_Ieff_Interv = true;
 
@@ -937,8 +937,8 @@ namespace EMPQ_Control.Monitor
 
 
                     // G-Tool-AuftragExtern UI-PEN
-                    ex = SWC.DoAuftrag(SA_UI_PEN, out f_dummy, out b_dummy);
-                    if ((ex == null) && b_dummy)
+                    ex = SWC.DoAuftrag(SA_UI_PEN, out f_dummy, out Fertig);
+                    if ((ex == null) && Fertig)
                     {
                         Status_SA_UI_PEN = true;
 
@@ -961,8 +961,8 @@ namespace EMPQ_Control.Monitor
 
 
                     // G-Tool-AuftragExtern Asymetrie
-                    ex = SWC.DoAuftrag(SA_Asymetrie, out f_dummy, out b_dummy);
-                    if ((ex == null) && b_dummy)
+                    ex = SWC.DoAuftrag(SA_Asymetrie, out f_dummy, out Fertig);
+                    if ((ex == null) && Fertig)
                     {
                         Status_SA_Asymetrie = true;
 
@@ -978,8 +978,8 @@ namespace EMPQ_Control.Monitor
 
 
                     // G-Tool-AuftragExtern Ieff_ExtremMin
-                    ex = SWC.DoAuftrag(SA_Ieff_ExtremMin, out f_dummy, out b_dummy);
-                    if ((ex == null) && b_dummy)
+                    ex = SWC.DoAuftrag(SA_Ieff_ExtremMin, out f_dummy, out Fertig);
+                    if ((ex == null) && Fertig)
                     {
                         Status_SA_Ieff_ExtremMin = true;
 
@@ -1007,8 +1007,8 @@ namespace EMPQ_Control.Monitor
 
 
                     // G-Tool-AuftragExtern Asymtrie_UI_ExtremMin
-                    ex = SWC.DoAuftrag(SA_Asymtrie_UI_ExtremMin, out f_dummy, out b_dummy);
-                    if ((ex == null) && b_dummy)
+                    ex = SWC.DoAuftrag(SA_Asymtrie_UI_ExtremMin, out f_dummy, out Fertig);
+                    if ((ex == null) && Fertig)
                     {
                         Status_SA_Asymtrie_UI_ExtremMin = true;
 
@@ -1024,8 +1024,8 @@ namespace EMPQ_Control.Monitor
 
 
                     // G-Tool-AuftragExtern Ieff_ExtremMax
-                    ex = SWC.DoAuftrag(SA_Ieff_ExtremMax, out f_dummy, out b_dummy);
-                    if ((ex == null) && b_dummy)
+                    ex = SWC.DoAuftrag(SA_Ieff_ExtremMax, out f_dummy, out Fertig);
+                    if ((ex == null) && Fertig)
                     {
                         Status_SA_Ieff_ExtremMax = true;
 
@@ -1051,8 +1051,8 @@ namespace EMPQ_Control.Monitor
 
 
                     // G-Tool-AuftragExtern Asymtrie_UI_ExtremMax
-                    ex = SWC.DoAuftrag(SA_Asymtrie_UI_ExtremMax, out f_dummy, out b_dummy);
-                    if ((ex == null) && b_dummy)
+                    ex = SWC.DoAuftrag(SA_Asymtrie_UI_ExtremMax, out f_dummy, out Fertig);
+                    if ((ex == null) && Fertig)
                     {
                         Status_SA_Asymtrie_UI_ExtremMax = true;
 
@@ -1066,8 +1066,8 @@ namespace EMPQ_Control.Monitor
 
 
                     // G-Tool-AuftragExtern Leistung_Freq_Ableitstrom_ExtremMin
-                    ex = SWC.DoAuftrag(SA_Leistung_Freq_Ableitstrom_ExtremMin, out f_dummy, out b_dummy);
-                    if ((ex == null) && b_dummy)
+                    ex = SWC.DoAuftrag(SA_Leistung_Freq_Ableitstrom_ExtremMin, out f_dummy, out Fertig);
+                    if ((ex == null) && Fertig)
                     {
                         Status_SA_Leistung_Freq_Ableitstrom_ExtremMin = true;
 
@@ -1083,8 +1083,8 @@ namespace EMPQ_Control.Monitor
 
 
                     // G-Tool-AuftragExtern Leistung_Freq_Ableitstrom_ExtremMax
-                    ex = SWC.DoAuftrag(SA_Leistung_Freq_Ableitstrom_ExtremMax, out f_dummy, out b_dummy);
-                    if ((ex == null) && b_dummy)
+                    ex = SWC.DoAuftrag(SA_Leistung_Freq_Ableitstrom_ExtremMax, out f_dummy, out Fertig);
+                    if ((ex == null) && Fertig)
                     {
                         Status_SA_Leistung_Freq_Ableitstrom_ExtremMax = true;
 
@@ -1103,8 +1103,8 @@ namespace EMPQ_Control.Monitor
                 if (ExpTHDStrom_IsExpanded)
                 {
                     // G-Tool-AuftragExtern THD_UI_IntervMittel_Strom
-                    ex = SWC.DoAuftrag(SA_THD_UI_IntervMittel, out f_dummy, out b_dummy);
-                    if ((ex == null) && b_dummy)
+                    ex = SWC.DoAuftrag(SA_THD_UI_IntervMittel, out f_dummy, out Fertig);
+                    if ((ex == null) && Fertig)
                     {
                         Status_SA_THD_UI_IntervMittel = true;
 
@@ -1122,8 +1122,8 @@ namespace EMPQ_Control.Monitor
 
 
                     // G-Tool-AuftragExtern THD_UI_IntervMax_Strom
-                    ex = SWC.DoAuftrag(SA_THD_UI_IntervMax, out f_dummy, out b_dummy);
-                    if ((ex == null) && b_dummy)
+                    ex = SWC.DoAuftrag(SA_THD_UI_IntervMax, out f_dummy, out Fertig);
+                    if ((ex == null) && Fertig)
                     {
                         Status_SA_THD_UI_IntervMax = true;
 
@@ -1139,8 +1139,8 @@ namespace EMPQ_Control.Monitor
 
 
                     // G-Tool-AuftragExtern THD_I_ExtremMin
-                    ex = SWC.DoAuftrag(SA_THD_I_ExtremMin, out f_dummy, out b_dummy);
-                    if ((ex == null) && b_dummy)
+                    ex = SWC.DoAuftrag(SA_THD_I_ExtremMin, out f_dummy, out Fertig);
+                    if ((ex == null) && Fertig)
                     {
                         Status_SA_THD_I_ExtremMin = true;
 
@@ -1165,8 +1165,8 @@ namespace EMPQ_Control.Monitor
 
 
                     // G-Tool-AuftragExtern THD_I_ExtremoMax
-                    ex = SWC.DoAuftrag(SA_THD_I_ExtremMax, out f_dummy, out b_dummy);
-                    if ((ex == null) && b_dummy)
+                    ex = SWC.DoAuftrag(SA_THD_I_ExtremMax, out f_dummy, out Fertig);
+                    if ((ex == null) && Fertig)
                     {
                         Status_SA_THD_I_ExtremMax = true;
 
@@ -1195,8 +1195,8 @@ namespace EMPQ_Control.Monitor
                 if (ExpWirkleistung_IsExpanded)
                 {
                    // G-Tool-AuftragExtern Leistung_IntervMin
-                    ex = SWC.DoAuftrag(SA_Leistung_IntervMin, out f_dummy, out b_dummy);
-                    if ((ex == null) && b_dummy)
+                    ex = SWC.DoAuftrag(SA_Leistung_IntervMin, out f_dummy, out Fertig);
+                    if ((ex == null) && Fertig)
                     {
                         Status_SA_Leistung_IntervMin = true;
 
@@ -1216,8 +1216,8 @@ namespace EMPQ_Control.Monitor
 
 
                     // G-Tool-AuftragExtern Leistung_IntervMittel
-                    ex = SWC.DoAuftrag(SA_Leistung_IntervMittel, out f_dummy, out b_dummy);
-                    if ((ex == null) && b_dummy)
+                    ex = SWC.DoAuftrag(SA_Leistung_IntervMittel, out f_dummy, out Fertig);
+                    if ((ex == null) && Fertig)
                     {
                         Status_SA_Leistung_IntervMittel = true;
 
@@ -1233,8 +1233,8 @@ namespace EMPQ_Control.Monitor
 
 
                     // G-Tool-AuftragExtern Leistung_IntervMax
-                    ex = SWC.DoAuftrag(SA_Leistung_IntervMax, out f_dummy, out b_dummy);
-                    if ((ex == null) && b_dummy)
+                    ex = SWC.DoAuftrag(SA_Leistung_IntervMax, out f_dummy, out Fertig);
+                    if ((ex == null) && Fertig)
                     {
                         Status_SA_Leistung_IntervMax = true;
 
@@ -1250,8 +1250,8 @@ namespace EMPQ_Control.Monitor
 
 
                     // G-Tool-AuftragExtern Leistung_Freq_Ableitstrom_ExtremMin
-                    ex = SWC.DoAuftrag(SA_Leistung_Freq_Ableitstrom_ExtremMin, out f_dummy, out b_dummy);
-                    if ((ex == null) && b_dummy)
+                    ex = SWC.DoAuftrag(SA_Leistung_Freq_Ableitstrom_ExtremMin, out f_dummy, out Fertig);
+                    if ((ex == null) && Fertig)
                     {
                         Status_SA_Leistung_Freq_Ableitstrom_ExtremMin = true;
 
@@ -1267,8 +1267,8 @@ namespace EMPQ_Control.Monitor
 
 
                     // G-Tool-AuftragExtern Leistung_Freq_Ableitstrom_ExtremMax
-                    ex = SWC.DoAuftrag(SA_Leistung_Freq_Ableitstrom_ExtremMax, out f_dummy, out b_dummy);
-                    if ((ex == null) && b_dummy)
+                    ex = SWC.DoAuftrag(SA_Leistung_Freq_Ableitstrom_ExtremMax, out f_dummy, out Fertig);
+                    if ((ex == null) && Fertig)
                     {
                         Status_SA_Leistung_Freq_Ableitstrom_ExtremMax = true;
 
@@ -1288,8 +1288,8 @@ namespace EMPQ_Control.Monitor
                 if (ExpBlindleistung_IsExpanded)
                 {
                    // G-Tool-AuftragExtern Leistung_IntervMin
-                    ex = SWC.DoAuftrag(SA_Leistung_IntervMin, out f_dummy, out b_dummy);
-                    if ((ex == null) && b_dummy)
+                    ex = SWC.DoAuftrag(SA_Leistung_IntervMin, out f_dummy, out Fertig);
+                    if ((ex == null) && Fertig)
                     {
                         Status_SA_Leistung_IntervMin = true;
        
@@ -1305,8 +1305,8 @@ namespace EMPQ_Control.Monitor
 
 
                     // G-Tool-AuftragExtern Leistung_IntervMittel
-                    ex = SWC.DoAuftrag(SA_Leistung_IntervMittel, out f_dummy, out b_dummy);
-                    if ((ex == null) && b_dummy)
+                    ex = SWC.DoAuftrag(SA_Leistung_IntervMittel, out f_dummy, out Fertig);
+                    if ((ex == null) && Fertig)
                     {
                         Status_SA_Leistung_IntervMittel = true;
      
@@ -1322,8 +1322,8 @@ namespace EMPQ_Control.Monitor
 
 
                    // G-Tool-AuftragExtern Leistung_IntervMax
-                    ex = SWC.DoAuftrag(SA_Leistung_IntervMax, out f_dummy, out b_dummy);
-                    if ((ex == null) && b_dummy)
+                    ex = SWC.DoAuftrag(SA_Leistung_IntervMax, out f_dummy, out Fertig);
+                    if ((ex == null) && Fertig)
                     {
                         Status_SA_Leistung_IntervMax = true;
    
@@ -1339,8 +1339,8 @@ namespace EMPQ_Control.Monitor
 
 
                    // G-Tool-AuftragExtern Leistung_Freq_Ableitstrom_ExtremMin
-                    ex = SWC.DoAuftrag(SA_Leistung_Freq_Ableitstrom_ExtremMin, out f_dummy, out b_dummy);
-                    if ((ex == null) && b_dummy)
+                    ex = SWC.DoAuftrag(SA_Leistung_Freq_Ableitstrom_ExtremMin, out f_dummy, out Fertig);
+                    if ((ex == null) && Fertig)
                     {
                         Status_SA_Leistung_Freq_Ableitstrom_ExtremMin = true;
       
@@ -1355,8 +1355,8 @@ namespace EMPQ_Control.Monitor
 
 
                    // G-Tool-AuftragExtern Leistung_Freq_Ableitstrom_ExtremMax
-                    ex = SWC.DoAuftrag(SA_Leistung_Freq_Ableitstrom_ExtremMax, out f_dummy, out b_dummy);
-                    if ((ex == null) && b_dummy)
+                    ex = SWC.DoAuftrag(SA_Leistung_Freq_Ableitstrom_ExtremMax, out f_dummy, out Fertig);
+                    if ((ex == null) && Fertig)
                     {
                         Status_SA_Leistung_Freq_Ableitstrom_ExtremMax = true;
 
@@ -1376,8 +1376,8 @@ namespace EMPQ_Control.Monitor
                 if (ExpScheinleistung_IsExpanded)
                 {
                     // G-Tool-AuftragExtern Leistung_IntervMin
-                    ex = SWC.DoAuftrag(SA_Leistung_IntervMin, out f_dummy, out b_dummy); ;
-                    if ((ex == null) && b_dummy)
+                    ex = SWC.DoAuftrag(SA_Leistung_IntervMin, out f_dummy, out Fertig); ;
+                    if ((ex == null) && Fertig)
                     {
                         Status_SA_Leistung_IntervMin = true;
 
@@ -1393,8 +1393,8 @@ namespace EMPQ_Control.Monitor
 
 
                     // G-Tool-AuftragExtern Leistung_IntervMittel
-                    ex = SWC.DoAuftrag(SA_Leistung_IntervMittel, out f_dummy, out b_dummy);
-                    if ((ex == null) && b_dummy)
+                    ex = SWC.DoAuftrag(SA_Leistung_IntervMittel, out f_dummy, out Fertig);
+                    if ((ex == null) && Fertig)
                     {
                         Status_SA_Leistung_IntervMittel = true;
 
@@ -1410,8 +1410,8 @@ namespace EMPQ_Control.Monitor
 
 
                     // G-Tool-AuftragExtern Leistung_IntervMax
-                    ex = SWC.DoAuftrag(SA_Leistung_IntervMax, out f_dummy, out b_dummy);
-                    if ((ex == null) && b_dummy)
+                    ex = SWC.DoAuftrag(SA_Leistung_IntervMax, out f_dummy, out Fertig);
+                    if ((ex == null) && Fertig)
                     {
                         Status_SA_Leistung_IntervMax = true;
 
@@ -1427,8 +1427,8 @@ namespace EMPQ_Control.Monitor
 
 
                     // G-Tool-AuftragExtern Leistung_Freq_Ableitstrom_ExtremMin
-                    ex = SWC.DoAuftrag(SA_Leistung_Freq_Ableitstrom_ExtremMin, out f_dummy, out b_dummy);
-                    if ((ex == null) && b_dummy)
+                    ex = SWC.DoAuftrag(SA_Leistung_Freq_Ableitstrom_ExtremMin, out f_dummy, out Fertig);
+                    if ((ex == null) && Fertig)
                     {
                         Status_SA_Leistung_Freq_Ableitstrom_ExtremMin = true;
 
@@ -1443,8 +1443,8 @@ namespace EMPQ_Control.Monitor
 
 
                     // G-Tool-AuftragExtern Leistung_Freq_Ableitstrom_ExtremMax
-                    ex = SWC.DoAuftrag(SA_Leistung_Freq_Ableitstrom_ExtremMax, out f_dummy, out b_dummy);
-                    if ((ex == null) && b_dummy)
+                    ex = SWC.DoAuftrag(SA_Leistung_Freq_Ableitstrom_ExtremMax, out f_dummy, out Fertig);
+                    if ((ex == null) && Fertig)
                     {
                         Status_SA_Leistung_Freq_Ableitstrom_ExtremMax = true;
 
@@ -1464,11 +1464,11 @@ namespace EMPQ_Control.Monitor
                 if (ExpLeistungsfaktor_IsExpanded || ExpSpannungPhN_IsExpanded)
                 {
                     // G-Tool-AuftragExtern Leistung_IntervMin
-                    ex = SWC.DoAuftrag(SA_Leistung_IntervMin, out f_dummy, out b_dummy);
+                    ex = SWC.DoAuftrag(SA_Leistung_IntervMin, out f_dummy, out Fertig);
                     // The frequency interval values are part of the power factor reply, so this
                     // block also runs when only the phase-to-neutral voltage panel is expanded.
                     // That panel shows the frequency.
-                    if ((ex == null) && b_dummy)
+                    if ((ex == null) && Fertig)
                     {
                         Status_SA_Leistung_IntervMin = true;
 
@@ -1486,8 +1486,8 @@ namespace EMPQ_Control.Monitor
 
 
                     // G-Tool-AuftragExtern Leistung_IntervMittel
-                    ex = SWC.DoAuftrag(SA_Leistung_IntervMittel, out f_dummy, out b_dummy);
-                    if ((ex == null) && b_dummy)
+                    ex = SWC.DoAuftrag(SA_Leistung_IntervMittel, out f_dummy, out Fertig);
+                    if ((ex == null) && Fertig)
                     {
                         Status_SA_Leistung_IntervMittel = true;
 
@@ -1505,8 +1505,8 @@ namespace EMPQ_Control.Monitor
 
 
                     // G-Tool-AuftragExtern Leistung_IntervMax
-                    ex = SWC.DoAuftrag(SA_Leistung_IntervMax, out f_dummy, out b_dummy);
-                    if ((ex == null) && b_dummy)
+                    ex = SWC.DoAuftrag(SA_Leistung_IntervMax, out f_dummy, out Fertig);
+                    if ((ex == null) && Fertig)
                     {
                         Status_SA_Leistung_IntervMax = true;
 
@@ -1530,8 +1530,8 @@ namespace EMPQ_Control.Monitor
                 Temperatur_Name = Config.TempSensorSettings.Name;
                 // The basic temperature values are read on every refresh, even when the panel is
                 // collapsed. Only the extremes depend on expansion.
-                ex = SWC.DoAuftrag(SA_Temperatur, out f_dummy, out b_dummy);
-                if ((ex == null) && b_dummy)
+                ex = SWC.DoAuftrag(SA_Temperatur, out f_dummy, out Fertig);
+                if ((ex == null) && Fertig)
                 {
                     Status_SA_Temperatur = true;
 
@@ -1552,8 +1552,8 @@ namespace EMPQ_Control.Monitor
                 if (ExpTemperatur_IsExpanded)
                 {
                     // G-Tool-AuftragExtern Temperatur_ExtremMin
-                    ex = SWC.DoAuftrag(SA_Temperatur_ExtremMin, out f_dummy, out b_dummy);
-                    if ((ex == null) && b_dummy)
+                    ex = SWC.DoAuftrag(SA_Temperatur_ExtremMin, out f_dummy, out Fertig);
+                    if ((ex == null) && Fertig)
                     {
                         Status_SA_Temperatur_ExtremMin = true;
 
@@ -1567,8 +1567,8 @@ namespace EMPQ_Control.Monitor
 
 
                     // G-Tool-AuftragExtern Temperatur_ExtremMax
-                    ex = SWC.DoAuftrag(SA_Temperatur_ExtremMax, out f_dummy, out b_dummy);
-                    if ((ex == null) && b_dummy)
+                    ex = SWC.DoAuftrag(SA_Temperatur_ExtremMax, out f_dummy, out Fertig);
+                    if ((ex == null) && Fertig)
                     {
                         Status_SA_Temperatur_ExtremMax = true;
 
@@ -1615,8 +1615,8 @@ namespace EMPQ_Control.Monitor
  
                     // The pulse power request is only sent when a pulse input exists. Otherwise
                     // its values and status stay as they were.
-                    ex = SWC.DoAuftrag(SA_S0_Leistung, out f_dummy, out b_dummy);
-                    if ((ex == null) && b_dummy)
+                    ex = SWC.DoAuftrag(SA_S0_Leistung, out f_dummy, out Fertig);
+                    if ((ex == null) && Fertig)
                     {
                         Status_SA_S0_Leistung = true;
 
@@ -1645,8 +1645,8 @@ namespace EMPQ_Control.Monitor
 
                 // The on/off state of the inputs and outputs is read whether or not pulse counting
                 // is used. There is one byte per channel, and any non-zero byte counts as on.
-                ex = SWC.DoAuftrag(SA_S0_Zustand, out f_dummy, out b_dummy);
-                if ((ex == null) && b_dummy)
+                ex = SWC.DoAuftrag(SA_S0_Zustand, out f_dummy, out Fertig);
+                if ((ex == null) && Fertig)
                 {
                     Status_SA_S0_Zustand = true;
 
