@@ -54,7 +54,7 @@ namespace EMPQ_Control
             bool Fertig;
             do
             {
-                SWC.DoAuftrag(Auftrag as SysAuftrag, out Progress, out Fertig);
+                SWC.DoAuftrag(Auftrag, out Progress, out Fertig);
                 WpfApplication.DoEvents();
             } while (!Fertig);
 
@@ -72,7 +72,7 @@ namespace EMPQ_Control
             bool Fertig;
             do
             {
-                SWC.DoAuftrag(Auftrag as SysAuftrag, out Progress, out Fertig);
+                SWC.DoAuftrag(Auftrag, out Progress, out Fertig);
                 WpfApplication.DoEvents();
             } while (!Fertig);
 
@@ -103,7 +103,7 @@ namespace EMPQ_Control
             bool Fertig;
             do
             {
-                SWC.DoAuftrag(Auftrag as SysAuftrag, out Progress, out Fertig);
+                SWC.DoAuftrag(Auftrag, out Progress, out Fertig);
                 WpfApplication.DoEvents();
             } while (!Fertig);
 
@@ -133,7 +133,7 @@ namespace EMPQ_Control
 
             float Progress;
             bool Fertig;
-            SWC.DoAuftrag(Auftrag as SysAuftrag, out Progress, out Fertig);
+            SWC.DoAuftrag(Auftrag, out Progress, out Fertig);
 
             if (Auftrag.Status >= AuftragsStatus.OK)
             {
@@ -158,7 +158,7 @@ namespace EMPQ_Control
 
             float Progress;
             bool Fertig;
-            SWC.DoAuftrag(Auftrag as SysAuftrag, out Progress, out Fertig);
+            SWC.DoAuftrag(Auftrag, out Progress, out Fertig);
 
             if (Auftrag.Status >= AuftragsStatus.OK)
             {
@@ -200,7 +200,7 @@ namespace EMPQ_Control
 
             float Progress;
             bool Fertig;
-            SWC.DoAuftrag(Auftrag as SysAuftrag, out Progress, out Fertig);
+            SWC.DoAuftrag(Auftrag, out Progress, out Fertig);
 
             if (Auftrag.Status >= AuftragsStatus.OK)
             {
@@ -244,7 +244,7 @@ namespace EMPQ_Control
 
             float Progress;
             bool Fertig;
-            SWC.DoAuftrag(Auftrag as SysAuftrag, out Progress, out Fertig);
+            SWC.DoAuftrag(Auftrag, out Progress, out Fertig);
 
             if (Auftrag.Status >= AuftragsStatus.OK)
             {
@@ -296,7 +296,7 @@ namespace EMPQ_Control
             bool Timeout;
             do
             {
-                SWC.DoAuftrag(WriteAuftrag as SysAuftrag, out Progress, out Fertig);
+                SWC.DoAuftrag(WriteAuftrag, out Progress, out Fertig);
                 WpfApplication.DoEvents();
                 // Unlike Reset, both loops stop after RW_Timeout_ms even if the request is not
                 // finished.
@@ -316,7 +316,7 @@ namespace EMPQ_Control
 
                 do
                 {
-                    SWC.DoAuftrag(ReadAuftrag as SysAuftrag, out Progress, out Fertig);
+                    SWC.DoAuftrag(ReadAuftrag, out Progress, out Fertig);
                     System.Threading.Thread.Sleep(1);
                     WpfApplication.DoEvents();
                     Timeout = !Fertig && sw.ElapsedMilliseconds > RW_Timeout_ms;

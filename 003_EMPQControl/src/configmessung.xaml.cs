@@ -171,7 +171,7 @@ namespace EMPQ_Control
         {
             // Clearing ItemsSource first makes the ComboBox drop its previous source before
             // Config.TimeEvents is assigned again.
-            cbTimeEvent.ItemsSource = (System.Collections.IEnumerable)null;
+            cbTimeEvent.ItemsSource = null;
             cbTimeEvent.ItemsSource = Config.TimeEvents;
             FWTools.BindComboBox(this.cbTimeEvent, this.AktDataRecording, "TimeEvent_ID", "ID");
             cbTimeEvent.Items.SortDescriptions.Add(new System.ComponentModel.SortDescription("Name", System.ComponentModel.ListSortDirection.Ascending));

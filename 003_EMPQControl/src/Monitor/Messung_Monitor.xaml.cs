@@ -219,7 +219,6 @@ namespace EMPQ_Control.Monitor
             foreach (YAxis YA in Diag.YAxisList) // falls 1 Y-Achse pro Messung vorhanden , z.B. A_GES zu I_GES, U_Netz1Mitsystem zu U_Netz1System1
             {
                 List<Curve> curves = Diag.GetCurvesOfYAxis(YA);
-                System.Windows.Media.Color color = Colors.Black;
                 if (curves.Count == 1)
                 {
                     YA.Color = curves.First().Color;
@@ -240,8 +239,7 @@ namespace EMPQ_Control.Monitor
             if (len > MaxChars)
             {
                 Erg[0] = Text.Substring(0, MaxChars);
-                string tmp = Text.Substring(MaxChars);
-                Erg[1] = swtools.KürzeString(tmp, MaxChars);
+                Erg[1] = swtools.KürzeString(Text.Substring(MaxChars), MaxChars);
             }
             else
             {
