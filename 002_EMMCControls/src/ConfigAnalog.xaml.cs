@@ -603,13 +603,13 @@ namespace EMMC_Controls
             
 
             // A unit of "*" means the value is a power, so the configured power unit is shown
-            // instead. When Source is null, the else branch dereferences it.
+            // instead. Without a source the labels are left as they are.
             if ((Source != null) && Source.Einheit == "*")
             {
                 lMin.Content = Config.BasicSettings.UnitPower;
                 lMax.Content = Config.BasicSettings.UnitPower;
             }
-            else
+            else if (Source != null)
             {
                 lMin.Content = Source.Einheit;
                 lMax.Content = Source.Einheit;
